@@ -1,0 +1,178 @@
+using System;
+
+namespace QuariRen.Ads
+{
+	/// <summary>
+	/// Base for every ad provider. Callers see only this type, so a provider plugs in by
+	/// implementing the abstract members.
+	/// </summary>
+	public abstract class AAdManager
+	{
+		/// <summary>
+		/// Placement names are compared as plain strings, so renaming either constant changes which
+		/// placement is matched.
+		/// </summary>
+		public const string VIEW_ADS_TO_CONTINUE = "ViewAdsToContinue";
+
+		public const string INTERS_SUCCESS = "DefaultInterstitial";
+
+		public event EventHandler<EventArgs> InterstitialAdReady;
+
+		public event EventHandler<EventArgs> InterstitialAdNotAvailable;
+
+		public event EventHandler<EventArgs> InterstitialAdOpening;
+
+		public event EventHandler<EventArgs> InterstitialAdShowFailed;
+
+		public event EventHandler<EventArgs> InterstitialAdShowSucceeded;
+
+		public event EventHandler<EventArgs> InterstitialAdClosed;
+
+		public event EventHandler<EventArgs> RewardedAdReady;
+
+		public event EventHandler<EventArgs> RewardedAdShowFailed;
+
+		public event EventHandler<EventArgs> RewardedAdOpened;
+
+		public event EventHandler<EventArgs> RewardedAdDismissed;
+
+		public event EventHandler<EventArgs> RewardedForCount;
+
+		public event EventHandler<EventArgs> RewardedAdsContinue;
+
+		public abstract void Init(bool isProductionMode);
+
+		public abstract bool IsInterstitialAdAvailable();
+
+		public abstract bool IsRewardedVideoAvailable();
+
+		public abstract bool IsBannerAvailable();
+
+		public abstract void LoadInterstitialAd();
+
+		public abstract void LoadRewardedVideoAd();
+
+		public abstract void LoadBannerAd();
+
+		public abstract void DisplayBannerAd();
+
+		public abstract void HideBannerAd();
+
+		public abstract UnityEngine.Rect GetBannerLayout();
+
+		/// <summary>
+		/// The boolean result lets the caller decide what to do when nothing was shown, instead of
+		/// waiting on an event.
+		/// </summary>
+		public abstract bool ShowInterstitialAd();
+
+		public abstract bool ShowAdsToContinue();
+
+		public abstract bool HasUserConsent();
+
+		public abstract bool IsInitialized();
+
+		public abstract void LoadAppOpenAd();
+
+		public abstract void ShowAOAIfAvailable(QuariRen.Stick.AppOpenAdsMode mode);
+
+		/// <summary>
+		/// These hooks are empty in the base, so none of the events above fires unless a subclass
+		/// overrides the hook and raises its event.
+		/// </summary>
+		protected virtual void OnInterstitialAdReady(EventArgs e)
+		{
+		}
+
+		protected virtual void OnInterstitialAdNotAvailable(EventArgs e)
+		{
+		}
+
+		protected virtual void OnInterstitialAdOpening(EventArgs e)
+		{
+		}
+
+		protected virtual void OnInterstitialAdShowFailed(EventArgs e)
+		{
+		}
+
+		protected virtual void OnInterstitialAdShowSucceeded(EventArgs e)
+		{
+		}
+
+		protected virtual void OnInterstitialAdClosed(EventArgs e)
+		{
+		}
+
+		protected virtual void OnRewardedAdReady(EventArgs e)
+		{
+		}
+
+		protected virtual void OnRewardedAdShowFailed(EventArgs e)
+		{
+		}
+
+		protected virtual void OnRewardedAdOpened(EventArgs e)
+		{
+		}
+
+		protected virtual void OnRewardedAdDismissed(EventArgs e)
+		{
+		}
+
+		protected virtual void OnRewardedForCount(EventArgs e)
+		{
+		}
+
+		protected virtual void OnRewardedAdsContinue(EventArgs e)
+		{
+		}
+	}
+
+	/// <summary>
+	/// Derives from EventArgs, so one instance can travel as the payload of any event declared
+	/// above.
+	/// </summary>
+	public class AdPlacement : EventArgs
+	{
+		private string rewardName;
+
+		private int rewardAmount;
+
+		private string placementName;
+
+		public string GetRewardName()
+		{
+			return null;
+		}
+
+		public int GetRewardAmount()
+		{
+			return 0;
+		}
+
+		public string GetPlacementName()
+		{
+			return null;
+		}
+
+		public override string ToString()
+		{
+			return null;
+		}
+	}
+
+	public static class AdManagerFactory
+	{
+		/// <summary>
+		/// One shared static slot, so every caller of the factory shares the same provider.
+		/// </summary>
+		private static AAdManager adManager;
+
+		public static AAdManager GetAdManager()
+		{
+			return null;
+		}
+	}
+
+}

@@ -1,0 +1,34 @@
+using System.Diagnostics;
+using UnityEngine;
+
+namespace QuariRen.Core
+{
+    /// <summary>
+    /// Each method has two Conditional attributes, so calls compile in when DEFINE_1 or DEFINE_2 is
+    /// defined. Otherwise the calls, and their argument evaluation, are removed.
+    /// </summary>
+    public static class JoyLogger
+    {
+        // Static methods.
+
+        [Conditional("DEFINE_1")]
+        [Conditional("DEFINE_2")]
+        public static void Log(string text) { }
+
+        [Conditional("DEFINE_1")]
+        [Conditional("DEFINE_2")]
+        public static void LogError(string text) { }
+
+        [Conditional("DEFINE_1")]
+        [Conditional("DEFINE_2")]
+        public static void LogFormat(string format, params object[] args) { }
+
+        [Conditional("DEFINE_1")]
+        [Conditional("DEFINE_2")]
+        public static void LogWarning(string text) { }
+
+        [Conditional("DEFINE_1")]
+        [Conditional("DEFINE_2")]
+        public static void LogErrorFormat(string format, params object[] args) { }
+    }
+}

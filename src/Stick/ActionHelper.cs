@@ -1,0 +1,61 @@
+namespace QuariRen.Stick
+{
+    using UnityEngine;
+    using UnityEngine.Events;
+    using Sirenix.OdinInspector;
+    using DG.Tweening;
+
+    public enum AnimType
+    {
+        Loop,
+        End
+    }
+
+    public enum LoopDirection
+    {
+        Horizontal,
+        Vertical
+    }
+
+    /// <summary>
+    /// Unity serializes enum fields by their numeric value. Add new kinds only at the end, because
+    /// inserting or reordering would remap every saved action to a different kind.
+    /// </summary>
+    public enum ActionType
+    {
+        Anim,
+        Move,
+        Scale,
+        Active,
+        Fade,
+        Rotation,
+        FadeScene,
+        ZoomCamera,
+        Jump,
+        Shake,
+        ChangeOrderLayer,
+        FadeSpine,
+        KillAll,
+        Init,
+        MoveBy,
+        MoveCombo,
+        BgLoop,
+        StopAction,
+        BgLoopY,
+        SoundIfExist,
+        SoundRepeat,
+        PlaySoundBg,
+        ReturnSoundBg,
+        ChangeSkinAnim,
+        ResetAction,
+        TimeScaleAnim,
+        None,
+        Virbrate
+    }
+
+    public delegate void Callback();
+
+    public delegate void Callback<T>(T arg1);
+
+    public delegate void Callback<T, U>(T arg1, U arg2);
+}

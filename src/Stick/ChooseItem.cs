@@ -1,0 +1,18 @@
+namespace QuariRen.Stick
+{
+    using UnityEngine;
+    using Constant;
+    using DG.Tweening;
+    using System;
+    using Sirenix.OdinInspector;
+    /// <summary>
+    /// Being serializable lets the clip controller and sprite be set in the Unity inspector when
+    /// this is a field of a component.
+    /// </summary>
+    [Serializable]
+    public class ChooseItem
+    {
+        public ClipController clipControl;
+        public Sprite spriteItem;
+    }
+}

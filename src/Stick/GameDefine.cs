@@ -1,0 +1,22 @@
+namespace QuariRen.Stick
+{
+    using Cysharp.Threading.Tasks;
+    using DG.Tweening;
+    using QuariRen.Constant;
+    using QuariRen.Generated;
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    /// <summary>
+    /// Normal is the zero value, so a new or unset item starts in this state.
+    /// </summary>
+    public enum ProgressBarItemType
+    {
+        Normal, Pass, Fail
+    }
+
+    public enum NoticeFlyingDirection
+    {
+        Up, Down
+    }
+}

@@ -1,0 +1,112 @@
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using Game_Scripts;
+using RendaBex.Base.Ads.Scripts;
+using MoreMountains.NiceVibrations;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace QuariRen.Stick
+{
+    public class ItemChooseButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+    {
+        [HideInInspector] public int ID;
+        [HideInInspector] public ChooseItem chooseItem;
+        [HideInInspector] public ChooseStagePopup currentPopup;
+        
+        [SerializeField][Space(10)] private Image currentImage;
+        [SerializeField] private GameObject maskBlur;
+        [SerializeField] private GameObject FailCollect;
+        [SerializeField] private GameObject SuccessCollect;
+        [SerializeField] private GameObject highLightObject;
+        
+        private Vector3 originalScale;
+        
+        private bool isTweening = false;
+        private void Start()
+        {
+            
+        }
+
+        private void OnItemChosen()
+        {
+            HandleItemChosen();
+        }
+
+        private void HandleItemChosen()
+        {
+            StartCoroutine(OnChooseSuccess());
+        }
+
+        public void OnItemUnSelected()
+        {
+            DeactivateItem();
+        }
+
+        /// <summary>
+        /// Shows the fail mark for 0.3 s, then hides it.
+        /// </summary>
+        public IEnumerator OnChooseFail()
+        {
+            FailCollect.SetActive(true);
+            
+            yield return new WaitForSeconds(0.3f);
+            
+            FailCollect.SetActive(false);
+        }
+
+        /// <summary>
+        /// The success mark stays on until ResetItem.
+        /// </summary>
+        public IEnumerator OnChooseSuccess()
+        {
+            SuccessCollect.SetActive(true);
+            
+            yield return null;
+        }
+
+        public void OnPointerDown(PointerEventData eventData)
+        {
+        }
+
+        private void DeactivateItem()
+        {
+        }
+
+        /// <summary>
+        /// Returns the item to its starting look: marks hidden, highlight and object active.
+        /// </summary>
+        public void ResetItem()
+        {
+            FailCollect.SetActive(false);
+            SuccessCollect.SetActive(false);
+            highLightObject.SetActive(true);
+            this.gameObject.SetActive(true);
+        }
+
+        public void OnPointerUp(PointerEventData eventData)
+        {
+        }
+
+        /// <summary>
+        /// Reports the click to the owning popup by ID; currentPopup must be set by
+        /// OnInitListItemButton first.
+        /// </summary>
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            currentPopup.HandleOnItemClicked(ID);
+        }
+
+        #region DEBUG
+
+        public void Test_ActiveItem()
+        {
+            
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using Spine.Unity;
+using UnityEngine;
+using static SenderParam;
+
+namespace QuariRen.Stick
+{
+	public class JoyCharacterController : MonoBehaviour
+	{
+		/// <summary>
+		/// Initialized so iteration is safe when no skeletons are assigned.
+		/// </summary>
+		public List<SkeletonAnimation> lstAnimation = new List<SkeletonAnimation>();
+
+		private StartAnimationEvent startAnimationEvent;
+
+		private StopAnimationEvent stopAnimationEvent;
+
+		/// <summary>
+		/// Runs on each enable; pair subscriptions here with removals in OnDisable.
+		/// </summary>
+		private void OnEnable()
+		{
+		}
+
+		private void OnDisable()
+		{
+		}
+
+		private void OnStopAnimation()
+		{
+		}
+
+		private void OnStartAnimation()
+		{
+		}
+	}
+}

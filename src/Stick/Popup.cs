@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace QuariRen.Stick {
+	public class Popup : MonoBehaviour {
+		/// <summary>
+		/// Base for popups; each hook does nothing unless a subclass overrides it.
+		/// </summary>
+		public virtual void OnOpen() { }
+
+		public virtual void OnClose() { }
+
+		public virtual void OnSelectLevelInLevelPopup() { }
+
+		public virtual bool IsOpening() {
+			// Subclasses that do not override this always report not opening.
+			return false;
+		}
+	}
+}
