@@ -2,7 +2,6 @@ namespace QuariRen.Stick
 {
     using UnityEngine;
     using UnityEngine.Events;
-    using Sirenix.OdinInspector;
     using DG.Tweening;
 
     public enum AnimType

@@ -1,10 +1,8 @@
 namespace QuariRen.Stick
 {
     using UnityEngine;
-    using Constant;
     using DG.Tweening;
     using System;
-    using Sirenix.OdinInspector;
     /// <summary>
     /// Being serializable lets the clip controller and sprite be set in the Unity inspector when
     /// this is a field of a component.

@@ -1,11 +1,5 @@
 using System.Collections.Generic;
-using Common.Popup;
-using Game_Scripts;
-using Game_Scripts.Base.Auth;
 using I2.Loc;
-using ModestTree.Util;
-using MoreMountains.NiceVibrations;
-using Sirenix.OdinInspector;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using Common.Popup;
-using Game_Scripts;
 using UnityEngine;
 
 namespace QuariRen.Stick

@@ -1,13 +1,8 @@
 using System;
 using DG.Tweening;
-using Game_Scripts;
-using Game_Scripts.Repositories;
 using I2.Loc;
-using QuariRen.ToDo;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Popup;
-using Game_Scripts.Base.Auth;
 
 namespace QuariRen.Stick
 {

@@ -1,9 +1,6 @@
 namespace QuariRen.Stick
 {
-    using Cysharp.Threading.Tasks;
     using DG.Tweening;
-    using QuariRen.Constant;
-    using QuariRen.Generated;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,11 +1,7 @@
 namespace QuariRen.Stick
 {
-    using Cysharp.Threading.Tasks;
     using DG.Tweening;
-    using QuariRen.Constant;
     using Spine.Unity;
-    using TMPro;
-    using UnityEditor;
     using UnityEngine;
     using UnityEngine.UI;
     /// <summary>

@@ -1,10 +1,7 @@
 namespace QuariRen.Stick
 {
-    using Cysharp.Threading.Tasks;
     using DG.Tweening;
-    using QuariRen.Constant;
     using UnityEngine;
-    using UnityEngine.SceneManagement;
     using UnityEngine.UI;
 
     public enum GameStatus

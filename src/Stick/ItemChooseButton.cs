@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Game_Scripts;
-using RendaBex.Base.Ads.Scripts;
-using MoreMountains.NiceVibrations;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

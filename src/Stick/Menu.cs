@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Google.Play.Review;
-using UnityEngine.SceneManagement;
 using Firebase.Analytics;
 
 namespace QuariRen.Stick
