@@ -336,7 +336,7 @@ namespace QuariRen.Ads
 
         public override bool IsBannerAvailable()
         {
-            return MaxSdk.IsBannerReady(MAX_BANNER_AD_UNIT_ID);
+            return hasLoadedBanner;
         }
 
 

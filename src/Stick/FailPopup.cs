@@ -32,7 +32,7 @@ namespace QuariRen.Stick
         private bool shouldShowContinue;
         private bool isTimeCoundown;
         private FullscreenAdsHiddenEvent adsHiddenEvent;
-        private Navigation navigation;
+        private UnityEngine.UI.Navigation navigation;
         private ViewAdsButton viewAdsButton;
         
         private Vector2 gameOverStartPos;
@@ -144,7 +144,7 @@ namespace QuariRen.Stick
 
                 // Navigation is turned off and focus placed on one button so pointer or key focus
                 // lands on it directly.
-                navigation.mode = Navigation.Mode.None;
+                navigation.mode = UnityEngine.UI.Navigation.Mode.None;
                 continueButton.navigation = navigation;
                 continueButton.Select();
                 FPointerManager.instance.SetCurrentSelectedObject(continueButton.gameObject);
@@ -153,7 +153,7 @@ namespace QuariRen.Stick
             {
                 AttemptToRestartLevel();
 
-                navigation.mode = Navigation.Mode.None;
+                navigation.mode = UnityEngine.UI.Navigation.Mode.None;
                 continueButton.navigation = navigation;
                 noButton.navigation = navigation;
                 noButton.Select();

@@ -39,7 +39,6 @@ namespace QuariRen.Stick
 
         private void Start()
         {
-            Lean.Pool.LeanPool.Initialize();
             Navigator.services.navigation.DisableBackButton(true);
             SoundHandler.PlayMainMusic();
             StartUIAnims();

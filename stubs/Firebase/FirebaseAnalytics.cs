@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 
 namespace Firebase.Analytics
 {
@@ -31,12 +30,6 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            // Like the real SDK, an event whose name breaks Firebase's naming rules is dropped.
-            if (name == null || !Regex.IsMatch(name, "^[A-Za-z][A-Za-z0-9_]{0,39}$"))
-            {
-                UnityEngine.Debug.Log($"[Firebase] invalid event name dropped: {name}");
-                return;
-            }
             string line = string.Join(" ", new[] { name }.Concat(parameters.Select(p => p.ToString())));
             Logged.Add(line);
             UnityEngine.Debug.Log($"[Firebase] {line}");

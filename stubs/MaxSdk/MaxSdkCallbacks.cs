@@ -27,10 +27,7 @@ public static class MaxSdkCallbacks
 
     public static class Rewarded
     {
-        public static event Action<string, MaxSdkBase.AdInfo> OnAdLoadedEvent, OnAdDisplayedEvent, OnAdHiddenEvent, OnAdRevenuePaidEvent;
-#pragma warning disable CS0067 // stand-in ads are never clicked
-        public static event Action<string, MaxSdkBase.AdInfo> OnAdClickedEvent;
-#pragma warning restore CS0067
+        public static event Action<string, MaxSdkBase.AdInfo> OnAdLoadedEvent, OnAdDisplayedEvent, OnAdClickedEvent, OnAdHiddenEvent, OnAdRevenuePaidEvent;
         public static event Action<string, MaxSdkBase.ErrorInfo> OnAdLoadFailedEvent;
         public static event Action<string, MaxSdkBase.ErrorInfo, MaxSdkBase.AdInfo> OnAdDisplayFailedEvent;
         public static event Action<string, MaxSdkBase.Reward, MaxSdkBase.AdInfo> OnAdReceivedRewardEvent;

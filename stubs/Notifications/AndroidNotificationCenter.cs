@@ -94,15 +94,11 @@ namespace Unity.Notifications.Android
         private static readonly List<AndroidNotificationIntentData> scheduled = new List<AndroidNotificationIntentData>();
         private static readonly HashSet<int> delivered = new HashSet<int>();
         private static int nextId = 1;
-        private static bool hooked;
 
         public static bool Initialize()
         {
-            if (!hooked)
-            {
-                hooked = true;
-                Host.Frame += DeliverDue;
-            }
+            Host.Frame -= DeliverDue;
+            Host.Frame += DeliverDue;
             return true;
         }
 

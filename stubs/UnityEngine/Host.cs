@@ -266,7 +266,7 @@ namespace UnityEngine
 
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly || !f.FieldType.IsValueType)
                         f.SetValue(to, Copy(f.GetValue(from), map));

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Reflection;
+using QuariRen.Stick;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuariRen.Tests
+{
+    // Each test is a fresh start of the player: its own data folder, no objects, no static state.
+    public abstract class GameTest : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "stick-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+            Restart();
+        }
+
+        // Stops the player and starts a new process' worth of state on the same saved data.
+        protected void Restart()
+        {
+            Host.Quit();
+            PlayerPrefs.Reload();
+            foreach (Type type in typeof(Level).Assembly.GetTypes())
+            {
+                if (type.IsGenericTypeDefinition) continue;
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                type.TypeInitializer?.Invoke(null, null);
+            }
+        }
+
+        public void Dispose()
+        {
+            Host.Quit();
+            PlayerPrefs.Reload();
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+    }
+}
