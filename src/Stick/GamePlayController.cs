@@ -1,5 +1,4 @@
 using UnityEngine;
-using static SenderParam;
 
 namespace QuariRen.Stick
 {
