@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using QuariRen.Stick;
 using UnityEngine;
@@ -9,7 +10,8 @@ using Xunit;
 
 namespace QuariRen.Tests
 {
-    // Each test is a fresh start of the player: its own data folder, no objects, no static state.
+    // Each test is a fresh start of the player: its own data folder, no objects, and the static state
+    // of the game and of the service stand-ins as a new process has it.
     public abstract class GameTest : IDisposable
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "stick-tests-" + Guid.NewGuid().ToString("N"));
@@ -25,9 +27,9 @@ namespace QuariRen.Tests
         {
             Host.Quit();
             PlayerPrefs.Reload();
-            foreach (Type type in typeof(Level).Assembly.GetTypes())
+            foreach (Type type in typeof(Level).Assembly.GetTypes().Concat(typeof(MaxSdk).Assembly.GetTypes()))
             {
-                if (type.IsGenericTypeDefinition) continue;
+                if (type.IsGenericTypeDefinition || type.Namespace?.StartsWith("UnityEngine") == true) continue;
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
                 type.TypeInitializer?.Invoke(null, null);
