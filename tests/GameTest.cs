@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,17 +23,27 @@ namespace QuariRen.Tests
             Restart();
         }
 
-        // Stops the player and starts a new process' worth of state on the same saved data.
+        static Dictionary<FieldInfo, object> firstValues;
+
+        // Stops the player and starts a new process' worth of state on the same saved data: every
+        // static field of the game and of the service stand-ins back to its first value, and the
+        // collections they hold emptied.
         protected void Restart()
         {
             Host.Quit();
             PlayerPrefs.Reload();
-            foreach (Type type in typeof(Level).Assembly.GetTypes().Concat(typeof(MaxSdk).Assembly.GetTypes()))
+            if (firstValues == null)
             {
-                if (type.IsGenericTypeDefinition || type.Namespace?.StartsWith("UnityEngine") == true) continue;
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
+                var types = typeof(Level).Assembly.GetTypes().Concat(typeof(MaxSdk).Assembly.GetTypes())
+                    .Where(t => !t.IsGenericTypeDefinition && t.Namespace?.StartsWith("UnityEngine") != true);
+                var fields = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral);
+                firstValues = fields.ToDictionary(f => f, f => f.GetValue(null));
+            }
+            foreach (var pair in firstValues)
+            {
+                if (!pair.Key.IsInitOnly) pair.Key.SetValue(null, pair.Value);
+                if (pair.Value is System.Collections.IEnumerable && !(pair.Value is string))
+                    pair.Value.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(pair.Value, null);
             }
         }
 

@@ -16,6 +16,11 @@ namespace QuariRen.Ads
 
 		public const string INTERS_SUCCESS = "DefaultInterstitial";
 
+		// Off in a test app, so no interstitial or rewarded ad is shown there.
+		public bool inters_enabled = true;
+
+		public bool rewarded_enabled = true;
+
 		public event EventHandler<EventArgs> InterstitialAdReady;
 
 		public event EventHandler<EventArgs> InterstitialAdNotAvailable;
@@ -77,55 +82,66 @@ namespace QuariRen.Ads
 		public abstract void ShowAOAIfAvailable(QuariRen.Stick.AppOpenAdsMode mode);
 
 		/// <summary>
-		/// These hooks are empty in the base, so none of the events above fires unless a subclass
-		/// overrides the hook and raises its event.
+		/// Each hook raises its event; a provider calls the hook when its SDK reports the change.
 		/// </summary>
 		protected virtual void OnInterstitialAdReady(EventArgs e)
 		{
+			InterstitialAdReady?.Invoke(this, e);
 		}
 
 		protected virtual void OnInterstitialAdNotAvailable(EventArgs e)
 		{
+			InterstitialAdNotAvailable?.Invoke(this, e);
 		}
 
 		protected virtual void OnInterstitialAdOpening(EventArgs e)
 		{
+			InterstitialAdOpening?.Invoke(this, e);
 		}
 
 		protected virtual void OnInterstitialAdShowFailed(EventArgs e)
 		{
+			InterstitialAdShowFailed?.Invoke(this, e);
 		}
 
 		protected virtual void OnInterstitialAdShowSucceeded(EventArgs e)
 		{
+			InterstitialAdShowSucceeded?.Invoke(this, e);
 		}
 
 		protected virtual void OnInterstitialAdClosed(EventArgs e)
 		{
+			InterstitialAdClosed?.Invoke(this, e);
 		}
 
 		protected virtual void OnRewardedAdReady(EventArgs e)
 		{
+			RewardedAdReady?.Invoke(this, e);
 		}
 
 		protected virtual void OnRewardedAdShowFailed(EventArgs e)
 		{
+			RewardedAdShowFailed?.Invoke(this, e);
 		}
 
 		protected virtual void OnRewardedAdOpened(EventArgs e)
 		{
+			RewardedAdOpened?.Invoke(this, e);
 		}
 
 		protected virtual void OnRewardedAdDismissed(EventArgs e)
 		{
+			RewardedAdDismissed?.Invoke(this, e);
 		}
 
 		protected virtual void OnRewardedForCount(EventArgs e)
 		{
+			RewardedForCount?.Invoke(this, e);
 		}
 
 		protected virtual void OnRewardedAdsContinue(EventArgs e)
 		{
+			RewardedAdsContinue?.Invoke(this, e);
 		}
 	}
 
@@ -141,24 +157,31 @@ namespace QuariRen.Ads
 
 		private string placementName;
 
+		public AdPlacement(string placementName, string rewardName, int rewardAmount)
+		{
+			this.placementName = placementName;
+			this.rewardName = rewardName;
+			this.rewardAmount = rewardAmount;
+		}
+
 		public string GetRewardName()
 		{
-			return null;
+			return rewardName;
 		}
 
 		public int GetRewardAmount()
 		{
-			return 0;
+			return rewardAmount;
 		}
 
 		public string GetPlacementName()
 		{
-			return null;
+			return placementName;
 		}
 
 		public override string ToString()
 		{
-			return null;
+			return placementName + ": " + rewardAmount + " " + rewardName;
 		}
 	}
 
@@ -171,7 +194,7 @@ namespace QuariRen.Ads
 
 		public static AAdManager GetAdManager()
 		{
-			return null;
+			return adManager ?? (adManager = new MaxAdManager());
 		}
 	}
 

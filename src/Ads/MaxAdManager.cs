@@ -1,3 +1,5 @@
+using DG.Tweening;
+using QuariRen.Config;
 using QuariRen.Save;
 using QuariRen.Stick;
 using System;
@@ -14,6 +16,11 @@ namespace QuariRen.Ads
         private const string MAX_BANNER_AD_UNIT_ID = "YOUR_BANNER_AD_UNIT_ID";
 
         private const string MAX_APP_OPEN_AD_UNIT_ID = "YOUR_APP_OPEN_AD_UNIT_ID";
+
+        private const string AD_IMPRESSION = "ad_impression";
+        private const string AD_REVENUE_1 = "ad_revenue_1";
+
+        public bool isShowBanner = true;
 
         private int intersRetryAttempt;
         private int rewardedRetryAttempt;
@@ -40,7 +47,7 @@ namespace QuariRen.Ads
                 InitializeBannerAds();
                 InitializeAppOpenAds();
 
-                CheckInitialized();
+                Debug.Log("@@@@@@@ MAX initialized: " + IsInitialized());
             };
 
             MaxSdk.SetSdkKey(MAX_SDK_KEY);
@@ -83,7 +90,7 @@ namespace QuariRen.Ads
         {
             // Returns false without showing or loading when no interstitial is ready; the caller
             // decides what to do next.
-            bool isReady = MaxSdk.IsInterstitialReady(MAX_INTERSTITIAL_AD_UNIT_ID);
+            bool isReady = inters_enabled && MaxSdk.IsInterstitialReady(MAX_INTERSTITIAL_AD_UNIT_ID);
             if (isReady)
             {
                 MaxSdk.ShowInterstitial(MAX_INTERSTITIAL_AD_UNIT_ID);
@@ -110,7 +117,7 @@ namespace QuariRen.Ads
 
             Debug.Log(string.Format("@@@@@@@ Interstitial ad failed to load with error code: {0} ::: {1} ::: {2}", errorInf.Code, errorInf.Message, retryDelay));
 
-            CoroutineService.Instance.DelayCoroutine(retryDelay, LoadInterstitialAd);
+            DOVirtual.DelayedCall(retryDelay, LoadInterstitialAd);
         }
 
         private void InterstitialFailedToDisplayEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo, MaxSdkBase.AdInfo adInfo)
@@ -129,6 +136,7 @@ namespace QuariRen.Ads
             isShowingAppOpenAd = false;
             this.LoadInterstitialAd();
             OnAdsHidden();
+            OnInterstitialAdClosed(EventArgs.Empty);
 
             // The completion callback runs at most once per assignment and is cleared afterwards,
             // so a later dismissal does not call it again.
@@ -190,7 +198,7 @@ namespace QuariRen.Ads
         public override bool ShowAdsToContinue()
         {
             // Returns false without showing when no rewarded ad is ready; no load is started here.
-            bool isReady = MaxSdk.IsRewardedAdReady(MAX_REWARDED_AD_UNIT_ID);
+            bool isReady = rewarded_enabled && MaxSdk.IsRewardedAdReady(MAX_REWARDED_AD_UNIT_ID);
             if (isReady)
             {
                 MaxSdk.ShowRewardedAd(MAX_REWARDED_AD_UNIT_ID);
@@ -205,6 +213,7 @@ namespace QuariRen.Ads
             this.rewardedRetryAttempt = 0;
 
             Debug.Log("@@@@@@@ Rewarded ad loaded");
+            OnRewardedAdReady(EventArgs.Empty);
         }
 
         private void OnRewardedAdLoadFailedEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo)
@@ -217,7 +226,7 @@ namespace QuariRen.Ads
 
             Debug.Log(string.Format("@@@@@@@ Rewarded ad failed to load with error code: {0} ::: {1} ::: {2}", errorInfo.Code, errorInfo.Message, retryDelay));
 
-            CoroutineService.Instance.DelayCoroutine(retryDelay, LoadRewardedVideoAd);
+            DOVirtual.DelayedCall(retryDelay, LoadRewardedVideoAd);
         }
 
         private void OnRewardedAdFailedToDisplayEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo, MaxSdkBase.AdInfo adInfo)
@@ -226,11 +235,13 @@ namespace QuariRen.Ads
             LoadRewardedVideoAd();
 
             Debug.Log(string.Format("@@@@@@@ Rewarded ad failed to display : {0}", errorInfo.Code));
+            OnRewardedAdShowFailed(EventArgs.Empty);
         }
 
         private void OnRewardedAdDisplayedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
             Debug.Log("@@@@@@@ OnRewardedAdDisplayedEvent");
+            OnAdsShown();
         }
 
         private void OnRewardedAdClickedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
@@ -247,11 +258,13 @@ namespace QuariRen.Ads
 
             // The rewarded dismissal sends the same hidden notice as the interstitial dismissal.
             OnAdsHidden();
+            OnRewardedAdDismissed(EventArgs.Empty);
         }
 
         private void OnRewardedAdReceivedRewardEvent(string adUnitId, MaxSdkBase.Reward reward, MaxSdkBase.AdInfo adInfo)
         {
             // The rewarded ad displayed and the user should receive the reward.
+            OnRewardedAdsContinue(new AdPlacement(VIEW_ADS_TO_CONTINUE, reward.Label, reward.Amount));
         }
 
         private void OnRewardedAdRevenuePaidEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
@@ -311,7 +324,7 @@ namespace QuariRen.Ads
         {
             // When ads are removed or banners are switched off, nothing is shown and
             // bannerLoadedEvent stays pending instead of firing.
-            if (AdManager.Instance.IsRemoveAds() || !AdManager.Instance.isShowBanner) return;
+            if (IsPremium() || !isShowBanner) return;
 
             MaxSdk.ShowBanner(MAX_BANNER_AD_UNIT_ID);
 
@@ -423,15 +436,15 @@ namespace QuariRen.Ads
         /// </summary>
         private bool IsSupportMode(AppOpenAdsMode mode)
         {
-            bool isSupportedNormalStart = IsAppOpenAdsModeEnabled(AppOpenAdsMode.NormalStart);
-            if (!isSupportedNormalStart && mode.Equals(AppOpenAdsMode.NormalStart))
+            bool isSupportedNormalStart = IsAppOpenAdsModeEnabled(AppOpenAdsMode.CoolStarts);
+            if (!isSupportedNormalStart && mode.Equals(AppOpenAdsMode.CoolStarts))
             {
                 Debug.Log("@@@@@@@ App Open Ad is OFF for mode Normal Start");
                 return false;
             }
 
-            bool isSupportedResumeApp = IsAppOpenAdsModeEnabled(AppOpenAdsMode.ResumeApp);
-            if (!isSupportedResumeApp && mode.Equals(AppOpenAdsMode.ResumeApp))
+            bool isSupportedResumeApp = IsAppOpenAdsModeEnabled(AppOpenAdsMode.AppSwitch);
+            if (!isSupportedResumeApp && mode.Equals(AppOpenAdsMode.AppSwitch))
             {
                 Debug.Log("@@@@@@@ App Open Ad is OFF for mode Resume App");
 
@@ -461,6 +474,7 @@ namespace QuariRen.Ads
         private void OnAppOpenAdDisplayed(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
             Debug.Log("@@@ App Open ad displayed");
+            isShowingAppOpenAd = true;
         }
 
         private void OnAppOpenAdLoadFailed(string adUnitId, MaxSdkBase.ErrorInfo errorInfo)
@@ -498,6 +512,44 @@ namespace QuariRen.Ads
                 // Calculate the estimated revenue that the sent ad displayed
                 MaxManager.Instance.TriggerAnalyticsEvent(AD_IMPRESSION, AD_REVENUE_1, calculatedTaskValue);
             }
+        }
+
+        private void OnAdsShown()
+        {
+            otherFullscreenAdShowing = true;
+            EventDispatcher.GetEvent<FullscreenAdsShownEvent>()?.Invoke();
+        }
+
+        private void OnAdsHidden()
+        {
+            otherFullscreenAdShowing = false;
+            EventDispatcher.GetEvent<FullscreenAdsHiddenEvent>()?.Invoke();
+        }
+
+        private bool IsPremium()
+        {
+            return PlayerPrefs.GetInt(PlayerPrefsKey.REMOVE_AD, 0) == 1;
+        }
+
+        private bool IsRemoteConfigKeyForAOAEnabled()
+        {
+            return GameManager.instance.GetAppOpenCount() >= RemoteConfigsManager.Instance.GetAppOpenAdStart();
+        }
+
+        private bool IsAppOpenAdAvailable()
+        {
+            return MaxSdk.IsAppOpenAdReady(MAX_APP_OPEN_AD_UNIT_ID);
+        }
+
+        private bool IsSkipFirstTimeOpenApp()
+        {
+            return !IsAppOpenAdsModeEnabled(AppOpenAdsMode.FirstTime);
+        }
+
+        private bool IsAppOpenAdsModeEnabled(AppOpenAdsMode mode)
+        {
+            AppOpenAdsMode enabled = GameManager.instance.AOAMode;
+            return enabled == mode || (enabled == AppOpenAdsMode.Both && mode != AppOpenAdsMode.FirstTime);
         }
     }
 }

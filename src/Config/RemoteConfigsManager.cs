@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Firebase.Extensions;
+using Firebase.RemoteConfig;
 using UnityEngine;
 
 namespace QuariRen.Config
@@ -11,7 +15,18 @@ namespace QuariRen.Config
     {
         // Static fields.
         private static RemoteConfigsManager instance;
-        public static RemoteConfigsManager Instance { get; }
+        public static RemoteConfigsManager Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new RemoteConfigsManager();
+                    instance.InitFirebaseDefaultConfigs();
+                }
+                return instance;
+            }
+        }
 
         // Const fields.
         private const string AndroidRateLevelKey = "star_android_rate_lv";
@@ -53,15 +68,42 @@ namespace QuariRen.Config
 
         // Methods
 
-        public void InitFirebaseDefaultConfigs() { }
+        public void InitFirebaseDefaultConfigs()
+        {
+            var defaults = new Dictionary<string, object>
+            {
+                { AndroidRateLevelKey, AndroidRateLevelValue }, { IOSRateLevelKey, IOSRateLevelValue },
+                { IOSTimeStartIntersKey, IOSTimeStartIntersValue }, { IOSTimeStepIntersKey, IOSTimeStepIntersValue },
+                { AndroidTimeStartIntersKey, AndroidTimeStartIntersValue }, { AndroidTimeStepIntersKey, AndroidTimeStepIntersValue },
+                { AppOpenAdStartKey, AppOpenAdStartValue }, { LoadingTimeKey, LoadingTimeValue }, { LongLoadingTimeKey, LongLoadingTimeValue }
+            };
+            FirebaseRemoteConfig.DefaultInstance.SetDefaultsAsync(defaults).ContinueWithOnMainThread(task =>
+            {
+                UpdateConfigsValue();
+                FirebaseRemoteConfig.DefaultInstance.FetchAsync(TimeSpan.Zero).ContinueWithOnMainThread(FetchComplete);
+            });
+        }
 
-        private void FetchComplete(Task fetchTask) { }
+        private void FetchComplete(Task fetchTask)
+        {
+            FirebaseRemoteConfig.DefaultInstance.ActivateAsync().ContinueWithOnMainThread(task => UpdateConfigsValue());
+        }
 
-        private void UpdateConfigsValue() { }
+        private void UpdateConfigsValue()
+        {
+            bool iOS = Application.platform == RuntimePlatform.IPhonePlayer;
+            FirebaseRemoteConfig config = FirebaseRemoteConfig.DefaultInstance;
+            rateLevel = (int)config.GetValue(iOS ? IOSRateLevelKey : AndroidRateLevelKey).LongValue;
+            startIntersTime = (int)config.GetValue(iOS ? IOSTimeStartIntersKey : AndroidTimeStartIntersKey).LongValue;
+            stepIntersTime = (int)config.GetValue(iOS ? IOSTimeStepIntersKey : AndroidTimeStepIntersKey).LongValue;
+            aOAStart = (int)config.GetValue(AppOpenAdStartKey).LongValue;
+            loadingTime = (float)config.GetValue(LoadingTimeKey).DoubleValue;
+            longLoadingTime = (float)config.GetValue(LongLoadingTimeKey).DoubleValue;
+        }
 
         /// <summary>
-        /// Getters return the fields, which stay 0 until assigned because the constants are not
-        /// used as field initializers.
+        /// Getters return the values read for this platform: the served ones once fetched, the
+        /// defaults above until then.
         /// </summary>
         public int GetRateLevel() { return rateLevel; }
 

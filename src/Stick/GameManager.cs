@@ -2,7 +2,10 @@ using UnityEngine;
 using Firebase;
 using Firebase.Analytics;
 using Google.Play.Review;
+using QuariRen.Ads;
+using QuariRen.Save;
 using System;
+using System.Collections;
 
 namespace QuariRen.Stick
 {
@@ -29,7 +32,7 @@ namespace QuariRen.Stick
     IntersShowCompletedEvent intersShowCompletedEvent;
 
     float mainCameraOthorSize;
-    ReviewClient reviewClient;
+    ReviewManager reviewClient;
 
     public NetworkStatus NetStatus { get; set; }
     public AppOpenAdsMode AOAMode => appOpenAdsMode;
@@ -47,8 +50,8 @@ namespace QuariRen.Stick
       IncreaseAppOpenCount();
       SetLastTimeShowIntersAds();
 
-      NordaNor.QuickSDK.AdsController.Instance.inters_enabled = !IsTestApp;
-      NordaNor.QuickSDK.AdsController.Instance.rewarded_enabled = !IsTestApp;
+      AdManagerFactory.GetAdManager().inters_enabled = !IsTestApp;
+      AdManagerFactory.GetAdManager().rewarded_enabled = !IsTestApp;
     }
 
     void Start()
@@ -61,27 +64,61 @@ namespace QuariRen.Stick
 
     void OnEnable()
     {
-      NordaNor.QuickSDK.AdsController.Instance.rewardClosedCompleted += GrantRewardCompleted;
-      NordaNor.QuickSDK.AdsController.Instance.intersClosedCompleted += IntersClosedCompleted;
+      AdManagerFactory.GetAdManager().RewardedAdDismissed += GrantRewardCompleted;
+      AdManagerFactory.GetAdManager().InterstitialAdClosed += IntersClosedCompleted;
       GameEvent.IAP.PurchasedProduct += OnPurchasedProduct;
       GameEvent.UserData.UserFailCountChangeEvent += HandleUserFailCountChange;
     }
 
     void OnDisable()
     {
-      NordaNor.QuickSDK.AdsController.Instance.rewardClosedCompleted -= GrantRewardCompleted;
-      NordaNor.QuickSDK.AdsController.Instance.intersClosedCompleted -= IntersClosedCompleted;
+      AdManagerFactory.GetAdManager().RewardedAdDismissed -= GrantRewardCompleted;
+      AdManagerFactory.GetAdManager().InterstitialAdClosed -= IntersClosedCompleted;
       GameEvent.IAP.PurchasedProduct -= OnPurchasedProduct;
       GameEvent.UserData.UserFailCountChangeEvent -= HandleUserFailCountChange;
     }
 
     void OnApplicationPause(bool pauseStatus)
     {
+      if (!pauseStatus)
+        AdManagerFactory.GetAdManager().ShowAOAIfAvailable(AppOpenAdsMode.AppSwitch);
     }
 
     void InitThirdPartySdks()
     {
       MaxSdkCallbacks.OnSdkInitializedEvent += sdkConfiguration => OnMAXInitialized();
+      AdManagerFactory.GetAdManager().Init(!IsTestApp);
+    }
+
+    void CheckNetwork()
+    {
+      NetStatus = Application.internetReachability == NetworkReachability.NotReachable ? NetworkStatus.Bad : NetworkStatus.Good;
+    }
+
+    // The scenes are laid out for a 9:16 screen; a narrower one widens the view to keep its width.
+    void ConfigureCameraAspectRatio()
+    {
+      Camera.main.orthographicSize = mainCameraOthorSize * Mathf.Max(1f, 9f / 16f / Camera.main.aspect);
+    }
+
+    void GrantRewardCompleted(object sender, EventArgs e)
+    {
+      SetLastTimeShowIntersAds();
+    }
+
+    void IntersClosedCompleted(object sender, EventArgs e)
+    {
+      SetLastTimeShowIntersAds();
+    }
+
+    // There is no store in the game; a purchase reaches here only through GameEvent.IAP.
+    void OnPurchasedProduct(string productId)
+    {
+      if (productId != GameConstant.REMOVE_ADS_PRODUCT_ID)
+        return;
+      PlayerPrefs.SetInt(PlayerPrefsKey.REMOVE_AD, 1);
+      PlayerPrefs.Save();
+      AdManagerFactory.GetAdManager().HideBannerAd();
     }
 
     public void SetLastTimeShowIntersAds()
@@ -158,14 +195,28 @@ namespace QuariRen.Stick
       return GetCurrentLevelId();
     }
 
-    public void RequestInAppReview()
+    public void RequestInAppReview(Action onCompleted = null)
     {
       Debug.Log("Do you love our game? Let's rate us, it helps!");
+      StartCoroutine(RunReviewFlow(onCompleted));
+    }
+
+    IEnumerator RunReviewFlow(Action onCompleted)
+    {
+      reviewClient = reviewClient ?? new ReviewManager();
+      var request = reviewClient.RequestReviewFlow();
+      yield return request;
+      if (request.Error == ReviewErrorCode.NoError)
+        yield return reviewClient.LaunchReviewFlow(request.GetResult());
+      onCompleted?.Invoke();
     }
 
     void OnMAXInitialized()
     {
-      NordaNor.QuickSDK.AdsController.Instance.Initialize();
+      AAdManager adManager = AdManagerFactory.GetAdManager();
+      adManager.LoadInterstitialAd();
+      adManager.LoadRewardedVideoAd();
+      adManager.LoadBannerAd();
     }
 
     public bool HasWatchedStoryIntroOfLevel(int levelId)

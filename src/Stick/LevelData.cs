@@ -1,9 +1,8 @@
 namespace QuariRen.Stick
 {
-    using System;
+    using UnityEngine;
 
-    [Serializable]
-    public class LevelData
+    public class LevelData : ScriptableObject
     {
         /// <summary>
         /// Every index here starts at zero when a new instance is created.

@@ -15,8 +15,7 @@ namespace QuariRen.Stick
     public List<Level> Levels => levels;
 
     /// <summary>
-    /// The first instance survives scene loads; duplicates are destroyed, but Load still runs on
-    /// them.
+    /// The first instance survives scene loads; duplicates are destroyed without loading.
     /// </summary>
     void Start()
     {
@@ -28,21 +27,33 @@ namespace QuariRen.Stick
       else
       {
         Destroy(gameObject);
+        return;
       }
 
       Load();
     }
 
+    // Levels below the saved unlocked_level are passed, the one at it is unlocked and in progress.
     private void Load()
     {
+      levels = new List<Level>();
+      int unlocked = GameManager.instance.userData.unlocked_level;
+      for (int i = 0; i < GameConfigManager.Instance.GameConfig.levelCount; i++)
+      {
+        var level = new Level { id = i };
+        if (i <= unlocked || unlockAllLevelForTest)
+          level.Unlock();
+        if (i < unlocked)
+          level.Win();
+        levels.Add(level);
+      }
       UpdateCurrentLevel(GameManager.instance.userData.unlocked_level);
     }
 
     public void UpdateCurrentLevel(int levelId)
     {
-      // The argument is ignored; the current level always comes from the saved unlocked_level,
-      // which must be a valid index into levels.
-      currentLevel = levels[GameManager.instance.userData.unlocked_level];
+      // levelId must be a valid index into levels.
+      currentLevel = levels[levelId];
     }
 
     public Level CurrentLevel => currentLevel;
@@ -57,9 +68,10 @@ namespace QuariRen.Stick
       if (levelId >= levels.Count)
         return;
 
-      // Marks the current level, not levels[levelId], as unlocked.
-      currentLevel.Unlock();
-      UpdateCurrentLevel(GameManager.instance.userData.unlocked_level + 1);
+      levels[levelId].Unlock();
+      GameManager.instance.userData.unlocked_level = levelId;
+      GameManager.instance.SaveUserData();
+      UpdateCurrentLevel(levelId);
     }
   }
 }

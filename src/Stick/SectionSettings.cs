@@ -129,11 +129,7 @@ namespace QuariRen.Stick
 		{
 			get
 			{
-				// The config default is evaluated on every read, even when a value is stored, so
-				// GameManagerCore.Instance must already exist.
-				return PlayerPrefs.GetFloat(
-					"OptionPosY",
-					GameManagerCore.Instance.Sdata.config.option_line.ToFloat());
+				return PlayerPrefs.GetFloat("OptionPosY", 0f);
 			}
 			set
 			{
@@ -147,22 +143,18 @@ namespace QuariRen.Stick
 				string.Concat(
 					new object[] {
 						"StoryIntro_",
-						Data.CurrentMap,
-						"_",
 						levelId }));
 		}
 
 		/// <summary>
-		/// The key is "StoryIntro_" + map + "_" + level, so a map value of 2 and level 5 give
-		/// "StoryIntro_2_5". Only the key's existence is checked.
+		/// The key is "StoryIntro_" + level, so level 5 gives "StoryIntro_5". Only the key's
+		/// existence is checked.
 		/// </summary>
 		public static void SetWatchedStory(int levelId)
 		{
 			PlayerPrefs.SetInt(
 				string.Concat(
 					"StoryIntro_",
-					Data.CurrentMap,
-					"_",
 					levelId),
 				1);
 		}

@@ -267,9 +267,8 @@ namespace QuariRen.Stick
         }
         public void PlayMusicBg(params AudioClip[] value)
         {
-            // Background music state is driven by VibrationManager.IsVibrationEnabled here and in
-            // PlayRandomBgMusic, not by IsSoundEnabled.
-            instance.TurnMusicBackGround(VibrationManager.IsVibrationEnabled());
+            // Background music follows the music setting here and in PlayRandomBgMusic.
+            instance.TurnMusicBackGround(VibrationManager.IsMusicEnabled());
             if (value == null || value.Length == 0)
                 return;
             PlayRandomBgMusic(value[Random.Range(0, value.Length)]);
@@ -286,7 +285,7 @@ namespace QuariRen.Stick
 
         IEnumerator PlayMusic(AudioClip value)
             {
-                instance.TurnSound(VibrationManager.IsVibrationEnabled());
+                IsMusic = VibrationManager.IsMusicEnabled();
                 if (IsMusic == false)
                 {
                     yield break;
@@ -308,7 +307,7 @@ namespace QuariRen.Stick
         
         IEnumerator  PlayMusic(AudioClip value,float volume)
         {
-            instance.TurnSound(VibrationManager.IsVibrationEnabled());
+            IsMusic = VibrationManager.IsMusicEnabled();
             if (IsMusic == false)
             {
                 yield break;
@@ -330,13 +329,14 @@ namespace QuariRen.Stick
         /// </summary>
         float PlayRandomBgMusic(AudioClip value)
         {
-            instance.TurnMusicBackGround(VibrationManager.IsVibrationEnabled());
+            instance.TurnMusicBackGround(VibrationManager.IsMusicEnabled());
             var source = instance.bgSoundSource;
             source.clip = value;
 
             source.volume = 0.8f;
             source.loop = true;
-            source.Play();
+            if (IsMusic)
+                source.Play();
 
             
             return source.clip.length;
@@ -344,13 +344,14 @@ namespace QuariRen.Stick
         
         float PlayRandomBgMusic(AudioClip value,float volume)
         {
-            instance.TurnMusicBackGround(VibrationManager.IsVibrationEnabled());
+            instance.TurnMusicBackGround(VibrationManager.IsMusicEnabled());
             var source = instance.bgSoundSource;
             source.clip = value;
 
             source.volume = volume;
             source.loop = true;
-            source.Play();
+            if (IsMusic)
+                source.Play();
 
             
             return source.clip.length;

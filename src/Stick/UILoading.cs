@@ -1,6 +1,8 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using QuariRen.Ads;
 
 namespace QuariRen.Stick
 {
@@ -24,31 +26,29 @@ namespace QuariRen.Stick
             }
         }
 
-        private void OnEnable()
-        {
-            if (ScreenOrientationHandler.Instance == null || !ScreenOrientationHandler.Instance.CheckScreenOrientationScalingObject("UILoading"))
-            {
-                var screenOrientationScalingObject = ScreenOrientationHandler.CreateScreenOrientationScalingObject("UILoading");
-                screenOrientationScalingObject.transform.SetParent(gameObject.transform);
-                screenOrientationScalingObject.transform.SetSiblingIndex(0);
-            }
-
-            var screenOrientation = ScreenOrientationHandler.Instance.CurrentOrientation;
-            ScreenOrientationScalingObject.SetSize(gameObject, screenOrientation);
-        }
-
         private void Start()
         {
-            Navigator.services.navigation.DisableBackButton(true);
-            SoundHandler.PlayMainMusic();
+            SoundController.instance.PlayBgCustomEpisode(GameManager.instance.userData.unlocked_level);
             StartUIAnims();
+        }
+
+        // Moves the bar to value, then calls back.
+        public void LoadingProgress(float value, Action callback)
+        {
+            tweenerLoadingBar.Kill(false);
+            tweenerLoadingBar = DOTween.To(() => loadingBar.value, (updatedValue) => loadingBar.value = updatedValue, value, 0.3f).OnComplete(() => callback?.Invoke());
+        }
+
+        public void DisableProgress()
+        {
+            gameObject.SetActive(false);
         }
 
         private void StartUIAnims()
         {
             loadingBar.value = 0;
             gameTitle.transform.localPosition = new Vector3(gameTitle.transform.localPosition.x, gameTitle.transform.localPosition.y - 600, 0);
-            tweenerGameTitle = gameTitle.GetComponent<RectTransform>().DOLocalMove(new Vector3(gameTitle.transform.localPosition.x, 0, 0), ConstKeys.LOADING_DURATION).SetDelay(1.0f);
+            tweenerGameTitle = gameTitle.GetComponent<RectTransform>().DOLocalMove(new Vector3(gameTitle.transform.localPosition.x, 0, 0), GameManager.instance.GetLoadingTime()).SetDelay(1.0f);
             tweenerLoadingBar = DOTween.To(() => loadingBar.value, (updatedValue) =>
             {
                 float toValue = Mathf.Min(1, updatedValue);
@@ -56,6 +56,7 @@ namespace QuariRen.Stick
 
                 if (toValue >= 1)
                 {
+                    finishLoadingEvent = EventDispatcher.GetEvent<FinishLoadingEvent>();
                     if (finishLoadingEvent != null)
                     {
                         finishLoadingEvent();
@@ -65,12 +66,12 @@ namespace QuariRen.Stick
                         shouldSendFinishSignal = true;
                     }
                 }
-            }, 1, ConstKeys.LOADING_DURATION).SetEase(Ease.Linear);
+            }, 1, GameManager.instance.GetLoadingTime()).SetEase(Ease.Linear);
             tweenerLoadingBar.ForceInit();
 
 #if !DEBUG
             #region show me the money
-            AdsSDK.Instance.ShowAdsFullscreen(true, null, 0, "Loading", null);
+            AdManagerFactory.GetAdManager().ShowInterstitialAd();
             #endregion
 #endif
         }

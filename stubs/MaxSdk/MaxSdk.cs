@@ -48,6 +48,8 @@ public class MaxSdk : MaxSdkBase
 
     public static bool IsRewardedAdReady(string adUnitId) => loaded.Contains(adUnitId);
 
+    public static bool IsAppOpenAdReady(string adUnitId) => loaded.Contains(adUnitId);
+
     public static void LoadRewardedAd(string adUnitId) => Load(adUnitId, MaxSdkCallbacks.Rewarded.Format);
 
     public static void ShowRewardedAd(string adUnitId) => Show(adUnitId, MaxSdkCallbacks.Rewarded.Format);

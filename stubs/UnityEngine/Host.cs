@@ -182,6 +182,7 @@ namespace UnityEngine
             if (text != null && text.enabled) sb.Append(" \"").Append(text.text).Append('"');
             Image image = go.GetComponent<Image>();
             if (image != null && image.sprite != null) sb.Append(" [").Append(image.sprite.name).Append(']');
+            if (go.GetComponent<Slider>() is Slider slider) sb.Append(' ').Append(slider.value.ToString("0.00"));
             if (go.GetComponent<Button>() is Button b && !b.interactable) sb.Append(" (disabled)");
             sb.AppendLine();
             foreach (Transform child in go.transform.children.ToList()) Describe(child.gameObject, depth + 1, sb);
