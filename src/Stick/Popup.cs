@@ -9,6 +9,16 @@ namespace QuariRen.Stick {
 
 		public virtual void OnClose() { }
 
+		public void Show() {
+			gameObject.SetActive(true);
+			OnOpen();
+		}
+
+		public void Hide() {
+			OnClose();
+			gameObject.SetActive(false);
+		}
+
 		public virtual void OnSelectLevelInLevelPopup() { }
 
 		public virtual bool IsOpening() {
