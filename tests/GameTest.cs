@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using QuariRen.Stick;
 using UnityEngine;
 using Xunit;
@@ -32,8 +33,18 @@ namespace QuariRen.Tests
                 if (type.IsGenericTypeDefinition || type.Namespace?.StartsWith("UnityEngine") == true) continue;
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
+                if (type.TypeInitializer != null) Rerun(type.TypeInitializer);
             }
+        }
+
+        // Runs a type initializer again; reflection's Invoke runs it only once a process.
+        static void Rerun(ConstructorInfo init)
+        {
+            var method = new DynamicMethod("cctor", null, Type.EmptyTypes, init.Module, true);
+            ILGenerator il = method.GetILGenerator();
+            il.Emit(OpCodes.Call, init);
+            il.Emit(OpCodes.Ret);
+            method.Invoke(null, null);
         }
 
         public void Dispose()
