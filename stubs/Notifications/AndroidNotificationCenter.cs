@@ -107,6 +107,11 @@ namespace Unity.Notifications.Android
             channels[channel.Id] = channel;
         }
 
+        public static AndroidNotificationChannel GetNotificationChannel(string channelId)
+        {
+            return channels.TryGetValue(channelId, out AndroidNotificationChannel channel) ? channel : null;
+        }
+
         public static int SendNotification(AndroidNotification notification, string channelId)
         {
             int id = nextId;

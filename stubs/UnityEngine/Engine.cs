@@ -49,11 +49,11 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        // The folder is a setting: UNITY_PERSISTENT_DATA_PATH, else a folder in the user's home.
+        // The folder is a setting: UNITY_PERSISTENT_DATA_PATH, else a folder in the user's home. As in Unity, it exists.
         public static string persistentDataPath =>
-            Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") is string p && p.Length > 0
+            Directory.CreateDirectory(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") is string p && p.Length > 0
                 ? p
-                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".quariren-stick");
+                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".quariren-stick")).FullName;
     }
 
     public static class QualitySettings

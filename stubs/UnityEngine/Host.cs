@@ -19,20 +19,24 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour target, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static List<Action> nextFrame = new List<Action>();
         static readonly DateTime started = DateTime.Now;
+        static double skipped;
         internal static bool BuildingAsset;
 
         // Raised once a frame after the scripts' Update; the tween engine and services run here.
         public static event Action Frame;
 
-        // The clock of the simulated player: real time, moved on by the frames that were run.
+        // The clock of the simulated player: real time, moved on by the frames that were run and by Skip.
         public static DateTime Now
         {
             get
             {
                 double real = (DateTime.Now - started).TotalSeconds;
-                return started.AddSeconds(Math.Max(real, Time.time));
+                return started.AddSeconds(Math.Max(real, Time.time) + skipped);
             }
         }
+
+        // Moves the clock of the simulated player on without running frames, as while the player is away.
+        public static void Skip(double seconds) => skipped += seconds;
 
         public static void NextFrame(Action action) => nextFrame.Add(action);
 
@@ -206,6 +210,7 @@ namespace UnityEngine
             prefabs.Clear();
             Frame = null;
             Time.time = 0;
+            skipped = 0;
             Time.frameCount = 0;
         }
     }
