@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace QuariRen.Notifications
@@ -7,6 +9,11 @@ namespace QuariRen.Notifications
     {
         private const byte Version = 0;
         private readonly string filename;
+
+        public DefaultSerializer(string filename)
+        {
+            this.filename = filename;
+        }
 
         public void Serialize(IList<PendingNotification> notifications)
         {
@@ -46,11 +53,40 @@ namespace QuariRen.Notifications
                 buffer.WriteNullableString(n.Notification.UserData);
             }
 
+            File.WriteAllBytes(filename, buffer.ToArray());
         }
 
         public IList<IGameNotification> Deserialize(IGameNotificationsPlatform platform)
         {
-            return null;
+            if (!File.Exists(filename))
+            {
+                return null;
+            }
+            var buffer = new BinaryBuffer(File.ReadAllBytes(filename));
+            buffer.ReadByte();
+            var notifications = new IGameNotification[buffer.ReadInt()];
+            for (var i = 0; i < notifications.Length; i++)
+            {
+                // UniqueId and TriggerTime have no place on a notification: its Id holds the same id.
+                buffer.ReadInt();
+                buffer.ReadLong();
+                IGameNotification n = notifications[i] = platform.CreateNotification();
+                n.DeliveryTime = new DateTime(buffer.ReadLong());
+                n.Id = buffer.ReadNullableString();
+                n.Title = buffer.ReadString();
+                n.Body = buffer.ReadString();
+                n.SmallIcon = buffer.ReadNullableString();
+                n.LargeIcon = buffer.ReadNullableString();
+                n.Badge = buffer.ReadNullableInt();
+                n.Group = buffer.ReadNullableString();
+                n.Style = buffer.ReadNullableString();
+                n.OrderInGroup = buffer.ReadNullableString();
+                n.GroupSummary = buffer.ReadNullableString();
+                n.Timeout = buffer.ReadNullableLong() is long ticks ? new TimeSpan(ticks) : null;
+                n.Data = buffer.ReadNullableString();
+                n.UserData = buffer.ReadNullableString();
+            }
+            return notifications;
         }
     }
 }

@@ -1,3 +1,4 @@
+using Unity.Notifications.Android;
 using UnityEngine;
 
 namespace QuariRen.Notifications.Android
@@ -22,7 +23,15 @@ namespace QuariRen.Notifications.Android
         //     True if the runtime was successfully set up, false otherwise.
         public static bool Initialize()
         {
-            return default(bool);
+            if (!s_Initialized)
+            {
+                if (Application.platform == RuntimePlatform.Android)
+                {
+                    s_AndroidNotificationExtensions = new AndroidJavaObject("com.quariren.notifications.NotificationExtensions");
+                }
+                s_Initialized = AndroidNotificationCenter.Initialize();
+            }
+            return s_Initialized;
         }
 
         //
@@ -33,7 +42,11 @@ namespace QuariRen.Notifications.Android
         //     True if the notifications are enabled, false otherwise.
         public static bool AreNotificationsEnabled()
         {
-            return default(bool);
+            if (s_AndroidNotificationExtensions != null)
+            {
+                return s_AndroidNotificationExtensions.Call<bool>("areNotificationsEnabled");
+            }
+            return AndroidNotificationCenter.NotificationsEnabled;
         }       
 
         //
@@ -45,7 +58,11 @@ namespace QuariRen.Notifications.Android
         //     True if the notifications are enabled, false otherwise.
         public static bool AreNotificationsEnabled(string channelId)
         {
-            return default(bool);
+            if (s_AndroidNotificationExtensions != null)
+            {
+                return s_AndroidNotificationExtensions.Call<bool>("areNotificationsEnabled", channelId);
+            }
+            return AreNotificationsEnabled() && AndroidNotificationCenter.GetNotificationChannel(channelId)?.Importance > Importance.None;
         }
 
     }
