@@ -1,5 +1,6 @@
 // The start: builds the scene, then reads commands from stdin and plays the host's part.
 //   wait S     run S seconds of frames
+//   away S     the clock moves on S seconds without frames (the player is away)
 //   tap NAME   tap the active object NAME
 //   screen     print the active objects with their text and sprite
 //   pause / resume   leave the app and come back
@@ -27,6 +28,9 @@ namespace QuariRen.Example
                     case "wait":
                         Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
                         break;
+                    case "away":
+                        Host.Skip(double.Parse(arg, CultureInfo.InvariantCulture));
+                        break;
                     case "tap":
                         if (!Host.Tap(arg)) Console.WriteLine($"nothing to tap named '{arg}'");
                         Host.Run(Host.FrameTime);
@@ -39,7 +43,7 @@ namespace QuariRen.Example
                         Host.ApplicationPause(words[0] == "pause");
                         break;
                     default:
-                        Console.WriteLine("commands: wait S | tap NAME | screen | pause | resume");
+                        Console.WriteLine("commands: wait S | away S | tap NAME | screen | pause | resume");
                         break;
                 }
             }
