@@ -6,11 +6,11 @@ namespace QuariRen.Stick
     {
         [SerializeField] private GameObject ContentGO;
         /// <summary>
-        /// The content shows only while the current level equals the configured attraction level.
+        /// The content shows only while the current level is the config's last level.
         /// </summary>
         public override void OnOpen()
         {
-            ContentGO.SetActive(ConfigsManager.Instance.GetStickBallConfig().AttractionLevel == cur_level);
+            ContentGO.SetActive(GameConfigManager.Instance.GameConfig.levelCount - 1 == GameManager.instance.GetCurrentLevelId());
         }
         public override void OnClose()
         {

@@ -56,7 +56,7 @@ namespace QuariRen.Stick {
 			ContentGoThankyou.SetActive(false);
 
 			// Restore the rating content so the next opening starts on it, then hide this popup.
-			UIController.Instance.PopupConfigs[EPopups.Rating].Hide();
+			Hide();
 		}
 
 		public void OnRating(int star) {
@@ -73,13 +73,11 @@ namespace QuariRen.Stick {
 				starObject.transform.DOScale(new Vector3(1f, 1f, 1f), 0.3f).SetEase(Ease.OutBounce);
 			}
 
+			SectionSettings.HasRate = true;
 			var isWin = star == 5;
-			// The result of the five-star check is overwritten, so every rating takes the review
-			// branch.
-			isWin = true;
 			if (isWin) {
 				// The thank-you sequence starts only when the review callback runs.
-				ReviewUtil.AskReview(() => {
+				GameManager.instance.RequestInAppReview(() => {
 					DOTween.Sequence()
 						.Insert(0f, ContentGO.transform.Find("BgData").DOLocalMoveX(1200f, 0.2f))
 						.Insert(0.3f, ContentGO.transform.Find("BgData").GetComponent<RectTransform>().DOSizeDelta(new Vector2(1300f, 1300f), 0.1f))
@@ -92,7 +90,7 @@ namespace QuariRen.Stick {
 					.Insert(0f, ContentGO.transform.Find("BgData").DOLocalMoveX(1200f, 0.2f))
 					.Insert(0.2f, ContentGO.GetComponent<Graphic>().DOFade(0f, 0.2f))
 					.InsertCallback(0.2f, () => {
-						UIController.Instance.PopupConfigs[EPopups.Rating].Hide();
+						Hide();
 					});
 			}
 		}

@@ -10,6 +10,7 @@ namespace QuariRen.Stick {
 		[SerializeField] private GameObject musicEnableObj;
 		[SerializeField] private GameObject vibrateEnableObj;
 		[SerializeField] private GameObject content;
+		[SerializeField] private Sprite sprOnButton, sprOffButton;
 		public bool isShow;
 
 		public override void OnOpen() {
@@ -27,20 +28,20 @@ namespace QuariRen.Stick {
 
 			// Each toggle sprite mirrors the stored flag, so the buttons are right even if the
 			// flags changed while the popup was closed.
-			if (ManageGame.Instance.enableSound)
-				soundEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOnButton;
+			if (SectionSettings.SoundEnable)
+				soundEnableObj.GetComponent<Button>().image.sprite = sprOnButton;
 			else
-				soundEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOffButton;
+				soundEnableObj.GetComponent<Button>().image.sprite = sprOffButton;
 
-			if (ManageGame.Instance.enableMusic)
-				musicEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOnButton;
+			if (SectionSettings.MusicEnable)
+				musicEnableObj.GetComponent<Button>().image.sprite = sprOnButton;
 			else
-				musicEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOffButton;
+				musicEnableObj.GetComponent<Button>().image.sprite = sprOffButton;
 
-			if (ManageGame.Instance.enableVibration)
-				vibrateEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOnButton;
+			if (SectionSettings.VibrateEnable)
+				vibrateEnableObj.GetComponent<Button>().image.sprite = sprOnButton;
 			else
-				vibrateEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOffButton;
+				vibrateEnableObj.GetComponent<Button>().image.sprite = sprOffButton;
 		}
 
 		public override void OnClose() {
@@ -50,39 +51,39 @@ namespace QuariRen.Stick {
 		public void OnSoundButtonClick() {
 			// The flag is flipped first; the sprite and the sound manager then follow its new
 			// value.
-			ManageGame.Instance.enableSound = !ManageGame.Instance.enableSound;
+			SectionSettings.SoundEnable = !SectionSettings.SoundEnable;
 
-			if (ManageGame.Instance.enableSound) {
-				soundEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOnButton;
-				SoundManager.Instance.EnableSound();
+			if (SectionSettings.SoundEnable) {
+				soundEnableObj.GetComponent<Button>().image.sprite = sprOnButton;
+				SoundController.instance.TurnSound(true);
 			}
 			else {
-				soundEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOffButton;
-				SoundManager.Instance.DisableSound();
+				soundEnableObj.GetComponent<Button>().image.sprite = sprOffButton;
+				SoundController.instance.TurnSound(false);
 			}
 		}
 
 		public void OnMusicButtonClick() {
-			ManageGame.Instance.enableMusic = !ManageGame.Instance.enableMusic;
+			SectionSettings.MusicEnable = !SectionSettings.MusicEnable;
 
-			if (ManageGame.Instance.enableMusic) {
-				musicEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOnButton;
-				SoundManager.Instance.EnableMusic();
+			if (SectionSettings.MusicEnable) {
+				musicEnableObj.GetComponent<Button>().image.sprite = sprOnButton;
+				SoundController.instance.TurnMusicBackGround(true);
 			}
 			else {
-				musicEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOffButton;
-				SoundManager.Instance.DisableMusic();
+				musicEnableObj.GetComponent<Button>().image.sprite = sprOffButton;
+				SoundController.instance.TurnMusicBackGround(false);
 			}
 		}
 
 		public void OnVibrateButtonClick() {
 			// Vibration only flips the flag and sprite; nothing is told to the sound manager.
-			ManageGame.Instance.enableVibration = !ManageGame.Instance.enableVibration;
+			SectionSettings.VibrateEnable = !SectionSettings.VibrateEnable;
 
-			if (ManageGame.Instance.enableVibration)
-				vibrateEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOnButton;
+			if (SectionSettings.VibrateEnable)
+				vibrateEnableObj.GetComponent<Button>().image.sprite = sprOnButton;
 			else
-				vibrateEnableObj.GetComponent<Button>().image.sprite = UIController.Instance.sprOffButton;
+				vibrateEnableObj.GetComponent<Button>().image.sprite = sprOffButton;
 		}
 	}
 }

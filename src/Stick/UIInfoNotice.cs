@@ -15,7 +15,7 @@ namespace QuariRen.Stick
         public const float LONG_MOVE_DURATION_TIME = 3;
         public const float SHORT_DURATION_TIME = 1;
 
-        private Text notice;
+        [SerializeField] private Text notice;
 
         private Sequence sequence;
 
