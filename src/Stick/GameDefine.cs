@@ -16,4 +16,9 @@ namespace QuariRen.Stick
     {
         Up, Down
     }
+
+    public enum PopupID
+    {
+        None, LEVELS_POPUP
+    }
 }

@@ -32,7 +32,7 @@ namespace QuariRen.Stick
       levelData = data;
       txtLevel.text = data.id.ToString();
       txtLevelDuring.text = data.id.ToString();
-      txtLevelLock.text = data.id.ToString();
+      txtLevelLock.text = (data.id + 1).ToString();
 
       // In progress wins over the other states; an unlocked level that is not in progress shows as
       // done.
@@ -61,8 +61,6 @@ namespace QuariRen.Stick
 
     private void UpdateInProgressComponent()
     {
-      // The in-progress and done labels show id + 1, while the locked label keeps the raw id from
-      // UpdateDisplay.
       txtLevelDuring.text = (levelData.id +1).ToString();
 
       GOLock.SetActive(false);
@@ -70,7 +68,7 @@ namespace QuariRen.Stick
       GODuring.SetActive(true);
 
       // The popup is only refreshed outside testing mode, and only for the in-progress item.
-      if (!UIManager.instance.IsTesting)
+      if (!GameManager.instance.IsTestApp)
       {
         if (popup != null)
           popup.UpdateDisplay(this);
@@ -90,8 +88,14 @@ namespace QuariRen.Stick
         imageLevel.sprite = coverLevel;
     }
 
-    private void _btnLoadLevel()
+    public void _btnLoadLevel()
     {
+      if (!levelData.unlocked)
+        return;
+      LevelManager.Instance.UpdateCurrentLevel(levelData.id);
+      popup.OnSelectLevelInLevelPopup();
+      popup.Hide();
+      GamePlayController.instance.ReloadCurrentLevel();
     }
   }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +28,7 @@ namespace QuariRen.Stick {
 		[SerializeField] private List<Sprite> ListCoverLevel;
 		private const string DescriptionFormat = "ep_{0}";
 		private const string TitleEpisodeFormat = "Episode_{0}";
+		private const float WinBannerSlideSpeed = 0.5f;
 		private int totalLevelNum;
 		private int indexEpisode;
 		private int startIndexEpisode;
@@ -42,7 +44,14 @@ namespace QuariRen.Stick {
 			if (sequence != null)
 				sequence.Kill();
 
-			int level = ManageGame.Level;
+			scrollSnap.onEpisodeChanged = changeEpisode;
+			if (itemGroupLevels == null)
+				InitData(LevelManager.Instance.Levels);
+			else
+				foreach (ItemLevel item in tranContentGrouplevel.GetComponentsInChildren<ItemLevel>(true))
+					item.UpdateDisplay(item.levelData);
+
+			int level = GameManager.instance.GetCurrentLevelId();
 			// Episodes hold ten levels each, so levels 0 to 9 open episode 0 and level 23 opens
 			// episode 2.
 			startIndexEpisode = (int)(level / 10);
@@ -58,9 +67,7 @@ namespace QuariRen.Stick {
 		}
 
 		public override void OnSelectLevelInLevelPopup() {
-			SoundManager.Instance.ThemeMusic.Stop();
-			SoundManager.Instance.ThemeMatch.Stop();
-			SoundManager.Instance.ThemeGame.Play();
+			SoundController.instance.PlayBgCustomEpisode(GameManager.instance.GetCurrentLevelId());
 		}
 
 		private void changeEpisode(int idepisode) {
@@ -76,13 +83,13 @@ namespace QuariRen.Stick {
 		private void NameEpisode(int idepisode) {
 			// A localized text is used when its key exists; otherwise the lists set in the
 			// inspector are indexed directly, so they need an entry for every episode index.
-			if (LanguageController.HasExistKey(string.Format(TitleEpisodeFormat, idepisode)))
-				TextEpisode.text = LanguageController.GetText(string.Format(TitleEpisodeFormat, idepisode));
+			if (LocalizationManager.GetTranslation(string.Format(TitleEpisodeFormat, idepisode)) != null)
+				TextEpisode.text = LocalizationManager.GetTranslation(string.Format(TitleEpisodeFormat, idepisode));
 			else
 				TextEpisode.text = ListNameEpisode[idepisode];
 
-			if (LanguageController.HasExistKey(string.Format(DescriptionFormat, idepisode)))
-				txtDesCriptionEpisode.text = LanguageController.GetText(string.Format(DescriptionFormat, idepisode));
+			if (LocalizationManager.GetTranslation(string.Format(DescriptionFormat, idepisode)) != null)
+				txtDesCriptionEpisode.text = LocalizationManager.GetTranslation(string.Format(DescriptionFormat, idepisode));
 			else
 				txtDesCriptionEpisode.text = ListDesEpisode[idepisode];
 		}
@@ -114,7 +121,7 @@ namespace QuariRen.Stick {
 			// Kill any running slide so two sequences never drive the same covers at once.
 			if (sequence != null) sequence.Kill();
 
-			float win_banner_slide_speed = ManageGame.settingdata.WinBannerSlideSpeed;
+			float win_banner_slide_speed = WinBannerSlideSpeed;
 			sequence = DOTween.Sequence()
 				.Insert(0f, ImgEpisodeCurrent.rectTransform.DOLocalMoveX(2400f, win_banner_slide_speed).SetEase(Ease.InCubic))
 				.Insert(0f, ImgEpisodeNew.rectTransform.DOLocalMoveX(0f, win_banner_slide_speed).SetEase(Ease.OutCubic));
@@ -137,9 +144,8 @@ namespace QuariRen.Stick {
 			totalLevelNum = levels.Count;
 
 			float fTotalNum = totalLevelNum;
-			// Integer division drops a partial episode: 25 levels build 2 episodes, and levels 21
-			// to 25 get no item.
-			int numEpisode = (int)(fTotalNum / 10f);
+			// A partial last episode counts too: 25 levels build 3 episodes, the last with 5 items.
+			int numEpisode = Mathf.CeilToInt(fTotalNum / 10f);
 
 			if (itemGroupLevels == null)
 				itemGroupLevels = new List<GameObject>();
@@ -149,9 +155,9 @@ namespace QuariRen.Stick {
 
 			// The current level is reset to the highest one reached before the episode and lock
 			// state are worked out.
-			ManageGame.Level = ManageGame.MaxLevel;
+			LevelManager.Instance.UpdateCurrentLevel(levels.FindLastIndex(l => l.unlocked));
 			goGroupLevel.SetActive(true);
-			int snapLevel = ManageGame.Level;
+			int snapLevel = GameManager.instance.GetCurrentLevelId();
 			int curEpisode = (int)snapLevel / 10;
 
 			for (int i = 0; i < ListCoverEpisode.Count; i++)
@@ -164,14 +170,15 @@ namespace QuariRen.Stick {
 				parentLevel.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 				parentLevel.SetActive(true);
 
-				for (int i = 0; i < 10; i++) {
-					// levelIndex counts from 1, so item i of episode e gets level e*10+i+1, and it
-					// is locked when that number is above the current level.
+				for (int i = 0; i < 10 && levelIndex < totalLevelNum; i++) {
+					// levelIndex counts from 1, so item i of episode e shows level e*10+i+1.
 					levelIndex++;
 
 					GameObject tmpItemLevel = Instantiate(goItemLevel, new Vector3(0, 0, 0), Quaternion.identity);
-					var scripLevelCTL = tmpItemLevel.GetComponent<LevelItem>();
-					scripLevelCTL.LoadLevel(episode, i, levelIndex, snapLevel < levelIndex);
+					tmpItemLevel.name = "EpisodeLevel" + levelIndex;
+					var scripLevelCTL = tmpItemLevel.GetComponent<ItemLevel>();
+					scripLevelCTL.popup = this;
+					scripLevelCTL.UpdateDisplay(levels[levelIndex - 1]);
 					tmpItemLevel.transform.SetParent(parentLevel.transform);
 					tmpItemLevel.transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
 					tmpItemLevel.SetActive(true);

@@ -2,6 +2,8 @@ using UnityEngine;
 
 namespace QuariRen.Stick {
 	public class Popup : MonoBehaviour {
+		public PopupID popupID;
+
 		/// <summary>
 		/// Base for popups; each hook does nothing unless a subclass overrides it.
 		/// </summary>
@@ -20,6 +22,8 @@ namespace QuariRen.Stick {
 		}
 
 		public virtual void OnSelectLevelInLevelPopup() { }
+
+		public virtual void UpdateDisplay(ItemLevel item) { }
 
 		public virtual bool IsOpening() {
 			// Subclasses that do not override this always report not opening.

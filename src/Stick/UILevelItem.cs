@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using QuariRen.Ads;
 
 namespace QuariRen.Stick
 {
@@ -31,9 +32,9 @@ namespace QuariRen.Stick
             // Fills the titles before the branch below selects which component is visible.
             UpdateLockedComponent();
 
-            if (DataKeys.Instance.IsLevelUnlocked(data.level))
+            if (data.unlocked)
             {
-                if (DataKeys.Instance.IsLevelCompleted(data.level))
+                if (data.passed)
                 {
                     UpdateDoneComponent();
                     doneComponent.SetActive(true);
@@ -62,9 +63,9 @@ namespace QuariRen.Stick
         /// </summary>
         private void UpdateLockedComponent()
         {
-            if (DataKeys.Instance.IsLevelUnlocked(levelData.level))
+            if (levelData.unlocked)
             {
-                if (DataKeys.Instance.IsLevelCompleted(levelData.level))
+                if (levelData.passed)
                 {
                     UpdateInProgressComponent();
                     UpdateDoneComponent();
@@ -77,12 +78,12 @@ namespace QuariRen.Stick
 
         private void UpdateInProgressComponent()
         {
-            inProgressTitle.text = "Level " + levelData.level;
+            inProgressTitle.text = "Level " + (levelData.id + 1);
         }
 
         private void UpdateDoneComponent()
         {
-            doneTitle.text = "Level " + levelData.level;
+            doneTitle.text = "Level " + (levelData.id + 1);
         }
 
         /// <summary>
@@ -90,21 +91,21 @@ namespace QuariRen.Stick
         /// </summary>
         public void OnLevelSelected()
         {
-            if (DataKeys.Instance.IsLevelUnlocked(levelData.level)) {
+            if (levelData.unlocked) {
                 switch (popup.popupID)
                 {
                     case PopupID.LEVELS_POPUP:
 
                         // A fullscreen ad is tried only when the game has more than 27 levels in
                         // total, and the level opens whether or not it plays.
-                        if (DataKeys.Instance.TotalLevelNumber > 27) {
-                            if (AdsSDK.Instance.IsFullscreenAvailable(true))
-                                AdsSDK.Instance.ShowAdsFullscreen(false, null, DataKeys.Instance.CurrentLevel + 1, "Level Items");
+                        if (LevelManager.Instance.Levels.Count > 27) {
+                            if (AdManagerFactory.GetAdManager().IsInterstitialAdAvailable())
+                                AdManagerFactory.GetAdManager().ShowInterstitialAd();
                         }
 
                         ((UILevelsPopup)popup).OnSelectLevelInLevelPopup();
-                        // Closes the list before relaunching so navigation flags are set first.
-                        DataKeys.Instance.RelaunchCurrentLevel();
+                        LevelManager.Instance.UpdateCurrentLevel(levelData.id);
+                        GamePlayController.instance.ReloadCurrentLevel();
 
                         break;
                 }

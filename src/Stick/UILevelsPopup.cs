@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
+using QuariRen.Ads;
 
 namespace QuariRen.Stick
 {
@@ -37,20 +38,21 @@ namespace QuariRen.Stick
         public override void OnOpen()
         {
             contentGO.SetActive(true);
+            ResetData();
+            InitData(LevelManager.Instance.Levels);
             // Near the top (above 0.95) the list scrolls down to 0.7 over 0.5s.
             if (scrollRect.normalizedPosition.y > 0.95f)
             {
                 UpdateNormalizedPosition();
             }
 
-            if (AdsSDK.Instance.IsBannerAvailable())
+            if (AdManagerFactory.GetAdManager().IsBannerAvailable())
             {
-                AdsSDK.Instance.ShowAdsBanner();
-                BannerLayoutHandler.SetLeftLayout(this.GetComponent<RectTransform>());
+                AdManagerFactory.GetAdManager().DisplayBannerAd();
             }
             else
             {
-                AdsSDK.Instance.HideAdsBanner();
+                AdManagerFactory.GetAdManager().HideBannerAd();
             }
         }
 
@@ -63,20 +65,16 @@ namespace QuariRen.Stick
 
         public override void OnClose()
         {
-            Utilities.DelayExecute(0.1f, () =>
+            DOVirtual.DelayedCall(0.1f, () =>
             {
                 contentGO.SetActive(false);
-                CommonAnimation.CrossfadeAnimationOut(gameObject, LeanTweenType.easeInCubic);
+                gameObject.SetActive(false);
             });
-            // Removed from history at once, while the hide runs 0.1s later.
-            PopupHistoryHandler.RemoveAt(popupIndex);
         }
 
         public override void OnSelectLevelInLevelPopup()
         {
             OnClose();
-            Navigator.services.navigation.hasBackTransition = false;
-            Navigator.services.navigation.isForwardTransition = true;
         }
 
         /// <summary>
@@ -88,6 +86,7 @@ namespace QuariRen.Stick
             for (int i = 0; i < totalLevelNum; i++)
             {
                 GameObject newLevelItem = Instantiate(levelItemPrefab, contentContainer.transform);
+                newLevelItem.name = "LevelItem" + (levels[i].id + 1);
                 var uiLevelItem = newLevelItem.GetComponent<UILevelItem>();
                 uiLevelItem.popup = this;
                 uiLevelItem.UpdateDisplay(levels[i]);
