@@ -13,6 +13,7 @@ public class ActionLoopController : MonoBehaviour
     StopAnimationEvent stopAnimationEvent;
 
     bool hasStarted;
+    bool paused;
 
     void OnEnable()
     {
@@ -24,46 +25,37 @@ public class ActionLoopController : MonoBehaviour
         }
         // The delegates are kept in fields so OnDisable removes the same instances it added here.
         startAnimationEvent = new StartAnimationEvent(OnAnimationStarted); 
-        Stick.instance.OnAnimationStarted.AddListener(startAnimationEvent);
+        EventDispatcher.AddListener(startAnimationEvent);
 
         stopAnimationEvent = new StopAnimationEvent(OnAnimationStopped); 
-        Stick.instance.OnAnimationStopped.AddListener(stopAnimationEvent);
+        EventDispatcher.AddListener(stopAnimationEvent);
 
     }
 
     void OnDisable()
     {
         StopCoroutine(RunCallback());
-        // Only this side is null-checked, so disabling after Stick.instance is gone does not
-        // throw.
-        if (Stick.instance != null)
-        {
-
-            Stick.instance.OnAnimationStarted.RemoveListener(startAnimationEvent);
-            Stick.instance.OnAnimationStopped.RemoveListener(stopAnimationEvent);
-        }
+        EventDispatcher.RemoveListener(startAnimationEvent);
+        EventDispatcher.RemoveListener(stopAnimationEvent);
 
     }
 
     IEnumerator RunCallback()
     {
-        // RepeatCount of -1 means the banner loops forever, so the callback is never invoked.
-        if (Stick.instance.banner1Anim.RepeatCount == -1)
-        {
-            yield break;
-        }
-        yield return new WaitForSeconds(1.5f);
+        // The 1.5s wait counts only while the animations are not stopped.
+        for (float time = 0; time < 1.5f; time += paused ? 0 : Time.deltaTime)
+            yield return null;
         CallBackEvent.Invoke();
     }
 
     private void OnAnimationStarted()
     {
-
+        paused = false;
     }
 
     private void OnAnimationStopped()
     {
-
+        paused = true;
     }
 
 

@@ -21,5 +21,9 @@ namespace QuariRen.Stick
 
             public static void TriggerUserFailCountChange() => UserFailCountChangeEvent?.Invoke();
         }
+
+        public static event Action ActionFadeScene;
+
+        public static void TriggerActionFadeScene() => ActionFadeScene?.Invoke();
     }
 }

@@ -21,18 +21,28 @@ namespace QuariRen.Stick
 		/// </summary>
 		private void OnEnable()
 		{
+			startAnimationEvent = new StartAnimationEvent(OnStartAnimation);
+			EventDispatcher.AddListener(startAnimationEvent);
+			stopAnimationEvent = new StopAnimationEvent(OnStopAnimation);
+			EventDispatcher.AddListener(stopAnimationEvent);
 		}
 
 		private void OnDisable()
 		{
+			EventDispatcher.RemoveListener(startAnimationEvent);
+			EventDispatcher.RemoveListener(stopAnimationEvent);
 		}
 
 		private void OnStopAnimation()
 		{
+			foreach (SkeletonAnimation anim in lstAnimation)
+				anim.timeScale = 0f;
 		}
 
 		private void OnStartAnimation()
 		{
+			foreach (SkeletonAnimation anim in lstAnimation)
+				anim.timeScale = 1f;
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for DOTween: the settings and control extensions, and the shortcuts on Unity components
-// (Transform, RectTransform, Graphic, AudioSource, ScrollRect) that the game calls.
+// (Transform, RectTransform, Graphic, SpriteRenderer, AudioSource, ScrollRect) that the game calls.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,6 +63,29 @@ namespace DG.Tweening
             DOTween.Make(() => t.eulerAngles, v => t.eulerAngles = v, endValue, duration,
                 (a, b, p) => a + new Vector3(Turn(a.x, b.x), Turn(a.y, b.y), Turn(a.z, b.z)) * p, t);
 
+        // Jumps numJumps times, jumpPower high, on the way to endValue; a Sequence, as in DOTween.
+        public static Sequence DOLocalJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false) =>
+            DOTween.Sequence().Append(DOTween.Make(() => t.localPosition, v => t.localPosition = v, endValue, duration,
+                (a, b, p) => Vector3.Lerp(a, b, p) + Vector3.up * (jumpPower * Math.Abs((float)Math.Sin(Math.PI * numJumps * p))), t).SetEase(Ease.Linear));
+
+        // Steps to a new offset about vibrato times a second, roughly opposite the last one (within randomness
+        // degrees), shrinking to the end when fadeOut; ends back at the start.
+        public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
+        {
+            int steps = Math.Max(1, (int)(vibrato * duration)), step = -1;
+            double angle = UnityEngine.Random.Range(0f, 360f);
+            Vector3 offset = Vector3.zero;
+            return DOTween.Make(() => t.localPosition, v => t.localPosition = v, Vector3.zero, duration, (a, b, p) =>
+            {
+                if (p >= 1) return a;
+                if ((int)(p * steps) == step) return a + offset;
+                step = (int)(p * steps);
+                angle += 180 + UnityEngine.Random.Range(-randomness, randomness);
+                offset = new Vector3((float)Math.Cos(angle * Math.PI / 180), (float)Math.Sin(angle * Math.PI / 180)) * (strength * (fadeOut ? 1 - p : 1));
+                return a + offset;
+            }, t).SetEase(Ease.Linear);
+        }
+
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration) =>
             DOTween.Make(() => t.sizeDelta, v => t.sizeDelta = v, endValue, duration, Vector2.Lerp, t);
 
@@ -71,6 +94,9 @@ namespace DG.Tweening
 
         public static Tweener DOColor(this Graphic g, Color endValue, float duration) =>
             DOTween.Make(() => g.color, c => g.color = c, endValue, duration, Color.Lerp, g);
+
+        public static Tweener DOFade(this SpriteRenderer s, float endValue, float duration) =>
+            DOTween.Make(() => s.color.a, a => s.color = new Color(s.color.r, s.color.g, s.color.b, a), endValue, duration, DOTween.Lerp, s);
 
         public static Tweener DOFade(this AudioSource s, float endValue, float duration) =>
             DOTween.Make(() => s.volume, v => s.volume = v, endValue, duration, DOTween.Lerp, s);

@@ -30,6 +30,7 @@ namespace Spine
     {
         public SkeletonData Data { get; } = data;
         public Skin Skin { get; private set; }
+        public float A { get; set; } = 1;
 
         public void SetSkin(string skinName) => Skin = Data.FindSkin(skinName) ?? throw new ArgumentException("Skin not found: " + skinName);
         public void SetSkin(Skin newSkin) => Skin = newSkin;

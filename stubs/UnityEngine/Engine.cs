@@ -170,6 +170,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
+        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
