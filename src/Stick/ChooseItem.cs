@@ -12,5 +12,7 @@ namespace QuariRen.Stick
     {
         public ClipController clipControl;
         public Sprite spriteItem;
+        // A rewarded item is unlocked by watching a rewarded ad.
+        public bool isRewarded;
     }
 }

@@ -23,37 +23,35 @@ namespace QuariRen.Stick
         /// </summary>
         private void OnEnable()
         {
-            ActionManager.OnItemChoosen += HandleOnItemClicked;
+            GameEvent.Gameplay.ItemChosenEvent += HandleOnItemClicked;
             isClick = false;
-            ActionManager.FristPopupActive = false;
             isShow = true;
         }
 
         private void OnDisable()
         {
-            ActionManager.OnItemChoosen -= HandleOnItemClicked;
-            ActionManager.FristPopupActive = true;
+            GameEvent.Gameplay.ItemChosenEvent -= HandleOnItemClicked;
             isShow = false;
         }
         public void OnInitListItemButton(List<ChooseItem> lstItem)
         {
-            // The list is rebuilt on every call; the buttons themselves keep state from earlier
-            // calls until ResetAllItems runs.
+            // The list is rebuilt on every call, and the copies made by the earlier call go.
+            if (lstItemChoose != null)
+                foreach (var item in lstItemChoose)
+                    Destroy(item.gameObject);
             lstItemChoose = new List<ItemChooseButton>();
             rewardedOptionId = -1;
             isClick = false;
-            // With exactly four items, IDs run 0 to 3; any other count shifts every ID down by
-            // one, so the first item gets -1.
+            // IDs run from 0 for any number of items.
             if (lstItem.Count == 4)
             {
                 CheckRewardedOption(lstItem);
                 
                 for (int i = 0; i < lstItem.Count; i++)
                 {
-                    // Both branches reuse the same two serialized buttons instead of
-                    // instantiating, so with several non-rewarded items the last setup wins and
-                    // the list holds the same component more than once.
-                    var newItemButton = lstItem[i].isRewarded ? itemRewardedButton : itemButton;
+                    // Each item gets its own copy of one of the two serialized buttons, beside it.
+                    var template = lstItem[i].isRewarded ? itemRewardedButton : itemButton;
+                    var newItemButton = Instantiate(template, template.transform.parent);
                     newItemButton.SetActive(true);
                     ItemChooseButton itemChoose = newItemButton.GetComponent<ItemChooseButton>();
                     itemChoose.OnSetUpItem(lstItem[i]);
@@ -68,11 +66,12 @@ namespace QuariRen.Stick
                 CheckRewardedOption(lstItem);
                 for (int i = 0; i < lstItem.Count; i++)
                 {
-                    var newItemButton = lstItem[i].isRewarded ? itemRewardedButton : itemButton;
+                    var template = lstItem[i].isRewarded ? itemRewardedButton : itemButton;
+                    var newItemButton = Instantiate(template, template.transform.parent);
                     newItemButton.SetActive(true);
                     ItemChooseButton itemChoose = newItemButton.GetComponent<ItemChooseButton>();
                     itemChoose.OnSetUpItem(lstItem[i]);
-                    itemChoose.ID = i-1;
+                    itemChoose.ID = i;
                     itemChoose.currentPopup = this;
 
                     lstItemChoose.Add(itemChoose);

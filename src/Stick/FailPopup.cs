@@ -1,6 +1,7 @@
 using System;
 using DG.Tweening;
 using I2.Loc;
+using QuariRen.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -56,12 +57,12 @@ namespace QuariRen.Stick
 
         private void OnEnable()
         {
-            ActionManager.OnCurLevel += AttemptToRestartLevel;
+            GameEvent.Gameplay.RestartCurrentLevelEvent += AttemptToRestartLevel;
             
-            RewardedAdsController.Instance.OnRewardedAdsEarned += OnRewardAdsContinue;
-            RewardedAdsController.Instance.OnRewardedAdsShowFail += OnRewardedShowFail;
-            RewardedAdsController.Instance.OnRewardedAdsReady += OnRewardedAdsReady;
-            RewardedAdsController.Instance.OnRewardedAdsDismissed += OnRewardedDismissed;
+            AdManagerFactory.GetAdManager().RewardedAdsContinue += OnRewardAdsContinue;
+            AdManagerFactory.GetAdManager().RewardedAdShowFailed += OnRewardedShowFail;
+            AdManagerFactory.GetAdManager().RewardedAdReady += OnRewardedAdsReady;
+            AdManagerFactory.GetAdManager().RewardedAdDismissed += OnRewardedDismissed;
             
             RectTransform rt = gameOverObject.GetComponent<RectTransform>();
             if (!posInitialized)
@@ -73,34 +74,32 @@ namespace QuariRen.Stick
 
         private void OnDisable()
         {
-            ActionManager.OnCurLevel -= AttemptToRestartLevel;
+            GameEvent.Gameplay.RestartCurrentLevelEvent -= AttemptToRestartLevel;
             
-            RewardedAdsController.Instance.OnRewardedAdsEarned -= OnRewardAdsContinue;
-            RewardedAdsController.Instance.OnRewardedAdsShowFail -= OnRewardedShowFail;
-            RewardedAdsController.Instance.OnRewardedAdsReady -= OnRewardedAdsReady;
-            RewardedAdsController.Instance.OnRewardedAdsDismissed -= OnRewardedDismissed;
+            AdManagerFactory.GetAdManager().RewardedAdsContinue -= OnRewardAdsContinue;
+            AdManagerFactory.GetAdManager().RewardedAdShowFailed -= OnRewardedShowFail;
+            AdManagerFactory.GetAdManager().RewardedAdReady -= OnRewardedAdsReady;
+            AdManagerFactory.GetAdManager().RewardedAdDismissed -= OnRewardedDismissed;
 
             buttonTweener?.Kill();
+            // A restart that ran leaves no pending handler, so No restarts again on the next fail.
+            adsHiddenEvent = null;
         }
 
         public override void OnOpen()
         {
             if (PlayerPrefs.GetInt("RemoveAd") != 1)
-                RewardedAdsController.Instance.LoadRewardedAds();
+                AdManagerFactory.GetAdManager().LoadRewardedVideoAd();
 
-            // Continue is offered only while HelpIndex is below 30 and the stage config ID is
-            // below 50; both must hold.
-            shouldShowContinue = curRepo.GetData().HelpIndex < 30;
-            shouldShowContinue &= ConfigsManager.Instance.GetStickBallConfig().StageConfigID < 50;
+            // Continue is offered only while the fail count on the level is below 30 and the
+            // current stage is below 50; both must hold.
+            shouldShowContinue = GameManager.instance.userData.fail_count_on_current_level < 30;
+            shouldShowContinue &= GamePlayController.instance.currentLevel.currentStage < 50;
             continueButton.gameObject.SetActive(shouldShowContinue);
+            // The offer from an earlier showing is hidden until this one makes it.
+            ParentFailLoadAds.SetActive(false);
 
             ShowGameOverAnim();
-            
-            // This hides the continue button again and clears shouldShowContinue, so it runs after
-            // the button visibility was set from the flag.
-            ContinueCurrentStage();
-            
-            ActionManager.ON_OPEN_POPUP?.Invoke(PopupName.FailPopup);
         }
 
         #region GameOverAnim
@@ -124,14 +123,12 @@ namespace QuariRen.Stick
 
         private void OnGameOverAnimCompleted()
         {
-            // shouldShowContinue is cleared by ContinueCurrentStage during OnOpen, so when this
-            // runs it reads false unless something set it again.
             if (shouldShowContinue)
             {
                 ParentFailLoadAds.SetActive(true);
                 iconLoading.SetActive(true);
                 iconWatchvideo.SetActive(false);
-                RewardedAdsController.Instance.LoadRewardedAds();
+                AdManagerFactory.GetAdManager().LoadRewardedVideoAd();
                 ContinueCurrentStage();
                 // Pulses the continue text between font sizes 100 and 110 forever; the tween is
                 // killed in OnDisable.
@@ -147,7 +144,6 @@ namespace QuariRen.Stick
                 navigation.mode = UnityEngine.UI.Navigation.Mode.None;
                 continueButton.navigation = navigation;
                 continueButton.Select();
-                FPointerManager.instance.SetCurrentSelectedObject(continueButton.gameObject);
             }
             else
             {
@@ -157,7 +153,6 @@ namespace QuariRen.Stick
                 continueButton.navigation = navigation;
                 noButton.navigation = navigation;
                 noButton.Select();
-                FPointerManager.instance.SetCurrentSelectedObject(noButton.gameObject);
             }
         }
 
@@ -178,9 +173,10 @@ namespace QuariRen.Stick
 
         private void RestartLevel()
         {
-            viewAdsButton.OnOpenContinue(false);
-            viewAdsButton.IsCountdown = false;
-            OnClose();
+            OnOpenContinue(false);
+            isTimeCoundown = false;
+            Hide();
+            GamePlayController.instance.RestartCurrentLevel();
         }
 
         public void OnOpenContinue(bool isSaveHer)
@@ -206,8 +202,6 @@ namespace QuariRen.Stick
         public override void OnClose()
         {
             // Slides the banner back to its start position over 0.5 s before the base close.
-            NextWinUI?.Invoke();
-
             RectTransform rt = gameOverObject.GetComponent<RectTransform>();
             DOTween.To(() => rt.anchoredPosition, (v) => rt.anchoredPosition = v, gameOverStartPos, 0.5f);
             base.OnClose();
@@ -227,7 +221,7 @@ namespace QuariRen.Stick
             continueButton.gameObject.SetActive(false);
             // Resets the preload timer to PRELOAD_TIME, 1 second.
             timeCounterFloat = PRELOAD_TIME;
-            RewardedAdsController.Instance.LoadRewardedAds();
+            AdManagerFactory.GetAdManager().LoadRewardedVideoAd();
         }
         #endregion
         
@@ -253,37 +247,54 @@ namespace QuariRen.Stick
                 adsHiddenEvent += RestartLevel;
             }
             
-            FAds.Instance.ShowInterAd(adsHiddenEvent);
+            ShowInterAd(adsHiddenEvent);
+        }
+
+        /// <summary>
+        /// Shows an interstitial through the ad manager and runs the callback once it is hidden,
+        /// or at once when none is ready.
+        /// </summary>
+        private void ShowInterAd(FullscreenAdsHiddenEvent callback)
+        {
+            FullscreenAdsHiddenEvent onHidden = null;
+            onHidden = () =>
+            {
+                EventDispatcher.RemoveListener(onHidden);
+                callback();
+            };
+            EventDispatcher.AddListener(onHidden);
+            if (!AdManagerFactory.GetAdManager().ShowInterstitialAd())
+                onHidden();
         }
         
         /// <summary>
         /// isClickReward marks that the reward came from this button; OnRewardAdsContinue ignores
-        /// rewards without it.
+        /// rewards without it. Without a rewarded ad ready, the no-ads notice shows instead.
         /// </summary>
         public void OnWatchVideoContinueButtonClick()
         {
-            // ContinueCurrentStage below also clears isClickReward, so it is false again by the
-            // time this returns.
             timeCounter = 10;
-            isClickReward = true;
             iconLoading.SetActive(false);
             iconWatchvideo.SetActive(true);
             ContinueCurrentStage();
+            isClickReward = true;
+            if (!AdManagerFactory.GetAdManager().ShowAdsToContinue())
+                OnShowPopupNoAds();
         }
 
         private void OnShowPopupNoAds()
         {
-            viewAdsButton.OnOpenContinue(false);
-            viewAdsButton.IsCountdown = false;
-            PopupReference.OpenPopup(PopupName.NoAdsPopup, ConfigsManager.Instance.GetStickBallConfig().StageConfigID);
-            
+            OnOpenContinue(false);
+            isTimeCoundown = false;
+            noAdsPopup.gameObject.SetActive(true);
+            noAdsPopup.Show(OnHidePopupNoAds);
         }
 
         private void OnHidePopupNoAds()
         {
             canvasGroupParentContinue.blocksRaycasts = true;
             // Reopens this popup after the no-ads popup closes, with raycasts enabled again.
-            PopupReference.OpenPopup(PopupName.FailPopup);
+            Show();
         }
         #endregion
         
@@ -295,9 +306,9 @@ namespace QuariRen.Stick
         {
             if (isClickReward)
             {
-                ActionManager.PLAYER_CONTINUE.Invoke(true);
-                RewardedAdsController.Instance.LoadRewardedAds();
-                OnClose();
+                GameEvent.Gameplay.TriggerPlayerContinue(true);
+                AdManagerFactory.GetAdManager().LoadRewardedVideoAd();
+                Hide();
             }
             isClickReward = false;
         }

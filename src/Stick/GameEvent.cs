@@ -21,5 +21,29 @@ namespace QuariRen.Stick
 
             public static void TriggerUserFailCountChange() => UserFailCountChangeEvent?.Invoke();
         }
+
+        public static class Gameplay
+        {
+            // The item with this ID was chosen in the choose popup.
+            public static event Action<int> ItemChosenEvent;
+            // The stage goes on (true) after the fail popup's rewarded ad.
+            public static event Action<bool> PlayerContinueEvent;
+            // The current level is played again, so the fail popup stops offering to continue.
+            public static event Action RestartCurrentLevelEvent;
+
+            public static void TriggerItemChosen(int itemId) => ItemChosenEvent?.Invoke(itemId);
+
+            public static void TriggerPlayerContinue(bool isContinue) => PlayerContinueEvent?.Invoke(isContinue);
+
+            public static void TriggerRestartCurrentLevel() => RestartCurrentLevelEvent?.Invoke();
+        }
+
+        public static class Popups
+        {
+            // The win popup was left idle: the level list opens.
+            public static event Action OpenLevelListEvent;
+
+            public static void TriggerOpenLevelList() => OpenLevelListEvent?.Invoke();
+        }
     }
 }

@@ -24,7 +24,16 @@ namespace QuariRen.Stick
         private bool isTweening = false;
         private void Start()
         {
-            
+            originalScale = transform.localScale;
+        }
+
+        /// <summary>
+        /// Keeps the item and shows its sprite.
+        /// </summary>
+        public void OnSetUpItem(ChooseItem item)
+        {
+            chooseItem = item;
+            currentImage.sprite = item.spriteItem;
         }
 
         private void OnItemChosen()
@@ -64,12 +73,21 @@ namespace QuariRen.Stick
             yield return null;
         }
 
+        /// <summary>
+        /// Pressed look: the blur mask over a slightly smaller item, until the pointer is up.
+        /// </summary>
         public void OnPointerDown(PointerEventData eventData)
         {
+            maskBlur.SetActive(true);
+            transform.DOScale(originalScale * 0.9f, 0.1f);
         }
 
+        /// <summary>
+        /// An unselected item loses its highlight; ResetItem gives it back.
+        /// </summary>
         private void DeactivateItem()
         {
+            highLightObject.SetActive(false);
         }
 
         /// <summary>
@@ -85,6 +103,8 @@ namespace QuariRen.Stick
 
         public void OnPointerUp(PointerEventData eventData)
         {
+            maskBlur.SetActive(false);
+            transform.DOScale(originalScale, 0.1f);
         }
 
         /// <summary>

@@ -16,6 +16,8 @@ namespace QuariRen.Stick
             public const string LEVEL_TEXT_FORMAT = "Level {0}";
             public const string SAVE_HIM_TEXT = "Save him";
             public const string SAVE_HER_TEXT = "Save her";
+            // Shown by the win popup when the last level is won.
+            public const string THANK_YOU_TEXT = "Thank you for playing!";
         
             /// <summary>
             /// Reminder-notification titles. Entries are plain text, kept as written, including the

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using QuariRen.Ads;
 
 namespace QuariRen.Stick
 {
@@ -20,13 +21,18 @@ namespace QuariRen.Stick
         [SerializeField]
         private GameObject panelNoAds;
 
+        /// <summary>
+        /// The fewest levels a game needs for the button to show.
+        /// </summary>
+        private const int MIN_LEVEL_ADS = 2;
+
         private float timeCounter = 0;
         private float timeStep = 1;
 
         public void Init(bool adsAvaiable)
         {
             // Hidden when the game has fewer levels than MIN_LEVEL_ADS or no ad is available.
-            if (DataKeys.Instance.TotalLevelNumber < DataKeys.MIN_LEVEL_ADS || !adsAvaiable)
+            if (LevelManager.Instance.Levels.Count < MIN_LEVEL_ADS || !adsAvaiable)
             {
                 gameObject.SetActive(false);
             }
@@ -42,7 +48,7 @@ namespace QuariRen.Stick
             if (timeCounter >= timeStep)
             {
                 timeCounter = 0;
-                if (AdsSDK.Instance.IsFullscreenAvailable() || AdsSDK.Instance.IsInterstitialsAvailable())
+                if (AdManagerFactory.GetAdManager().IsInterstitialAdAvailable())
                 {
                     imageBut.sprite = spriteHasAds;
                     panelHasAds.SetActive(true);

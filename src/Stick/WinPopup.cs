@@ -7,6 +7,7 @@ using Spine.Unity;
 using Spine;
 using DG.Tweening;
 using UnityEngine.EventSystems;
+using QuariRen.Ads;
 
 namespace QuariRen.Stick
 {
@@ -47,13 +48,16 @@ namespace QuariRen.Stick
         [SerializeField]
         private GameObject fireWork;
 
+        /// <summary>
+        /// Seconds the next button waits for a tap before the level list opens.
+        /// </summary>
+        private const float NORMAL_ACTIVE_TIME = 30f;
+
         Tweener tweener;
         /// <summary>
         /// A stored handler here is only cleared, never invoked, in this class.
         /// </summary>
         FullscreenAdsHiddenEvent adsHiddenEvent = null;
-
-        private Navigation navigation;
 
         private GameObject nextLevelPrefab;
 
@@ -62,11 +66,17 @@ namespace QuariRen.Stick
 
         private bool isHim;
 
+        /// <summary>
+        /// The current level's character skeletons, male first; null when no level is loaded.
+        /// </summary>
+        private List<SkeletonAnimation> characters;
+
         private void OnEnable()
         {
             canvasGroupCurrent.interactable = true;
             canvasGroupParentContinue.interactable = true;
-            navigation = Navigator.services.navigation;
+            // OnClose scales the popup out; it comes back at full size.
+            transform.localScale = Vector3.one;
         }
 
         private void OnDisable()
@@ -78,6 +88,10 @@ namespace QuariRen.Stick
             }
             adsHiddenEvent = null;
             isClickEnabled = false;
+            // The buttons and fireworks come back one by one on the next showing.
+            btnNextGO.SetActive(false);
+            btnRestartGO.SetActive(false);
+            fireWork.SetActive(false);
         }
 
         /// <summary>
@@ -93,77 +107,80 @@ namespace QuariRen.Stick
         public override void OnOpen()
         {
             ShowUIBase();
-            DataKeys.savedUser.boardGame.isCompleteInFirstTry = false;
-            if (DataKeys.Instance != null && FirebaseApp.DefaultInstance != null)
+            if (LevelManager.Instance != null && FirebaseApp.DefaultInstance != null)
             {
-                string eventName = FirebaseKeys.FinishLevelEvent(DataKeys.Instance.CurrentLevel) + "_success";
-                StatisticsController.Instance.SendEvent(StatisticsController.ConvertToValidFirebaseString(eventName));
+                string eventName = "finish_level_" + LevelManager.Instance.CurrentLevel.id + "_success";
+                FirebaseAnalytics.LogEvent(eventName);
             }
 
             // When no level follows, the thank-you text replaces coming-soon; the next button is
             // never shown on this path.
-            if (nextLevelId >= DataKeys.Instance.TotalLevelNumber) {
+            if (nextLevelId >= LevelManager.Instance.Levels.Count) {
                 txtThankyou.SetActive(true);
                 txtComingSoon.SetActive(false);
             }
 
             // These lists are filled after ShowUIBase queues the character callback, so the
-            // callback must run later or winAnimations is still empty.
+            // callback must run later or winAnimations is still empty. Without characters there
+            // is nothing to animate.
+            if (characters == null)
+                return;
             winAnimations = new List<Spine.Animation>();
 
             foreach (var anim in WIN_ANIM_NAMES)
             {
-                winAnimations.Add(ResourceHandler.skeletonDataAssetFocus.GetSkeletonData(true).FindAnimation(anim));
+                winAnimations.Add(characters[0].skeletonDataAsset.GetSkeletonData(true).FindAnimation(anim));
             }
 
             emotionAnim = new List<Spine.Animation>();
             foreach (var anim in WIN_EMOTIONS)
             {
-                emotionAnim.Add(ResourceHandler.skeletonDataAssetFocus.GetSkeletonData(true).FindAnimation(anim));
+                emotionAnim.Add(characters[0].skeletonDataAsset.GetSkeletonData(true).FindAnimation(anim));
             }
         }
 
         void ShowUIBase()
         {
-            Scene_Game.Instance.SetActionCharacter(() => {
-                Scene_Game.Instance.BgManager.isLoading = false;
-                Scene_Game.Instance.CharacterMale.state.ClearTracks();
-                Scene_Game.Instance.CharacterMale.skeleton.SetToSetupPose();
+            characters = GamePlayController.instance.currentLevel?.GetComponentInChildren<JoyCharacterController>()?.lstAnimation;
+            if (characters != null) DOVirtual.DelayedCall(0, () => {
+                var male = characters[0];
+                var female = characters[1];
+                male.state.ClearTracks();
+                male.skeleton.SetToSetupPose();
                 // Random.Range(0,6) % 2 picks index 0 or 1 (a jumping celebration); the unsaved
                 // character always gets index 2, sitting.
-                var setupPoseMaleTrack = Scene_Game.Instance.CharacterMale.state.SetAnimation(0, winAnimations[isHim ? Random.Range(0,6) %2 : 2 ], false);
+                var setupPoseMaleTrack = male.state.SetAnimation(0, winAnimations[isHim ? Random.Range(0,6) %2 : 2 ], false);
 
                 // (Random.Range(0,7) % 3) + 1 yields 1, 2 or 3, never 0; values 0..6 map to
                 // 1,2,3,1,2,3,1, so emotion 1 is slightly more likely.
                 var randomEmotion = isHim ? (Random.Range(0,7) %3) + 1 : 0;
                 // Emotion loops on track 1 and starts 0.01s after track 0 ends, so it follows the
                 // celebration instead of cutting it.
-                var maleEmotionAnim = Scene_Game.Instance.CharacterMale.state.AddAnimation(1, emotionAnim[randomEmotion], true, setupPoseMaleTrack.TrackEnd + 0.01f);
+                var maleEmotionAnim = male.state.AddAnimation(1, emotionAnim[randomEmotion], true, setupPoseMaleTrack.TrackEnd + 0.01f);
                 maleEmotionAnim.MixDuration = 0.5f;
 
-                Scene_Game.Instance.CharacterFemale.state.ClearTracks();
-                Scene_Game.Instance.CharacterFemale.skeleton.SetToSetupPose();
-                var setupPoseFemaleTrack = Scene_Game.Instance.CharacterFemale.state.SetAnimation(0, winAnimations[isHim ? 2 : Random.Range(0, 6) % 2], false);
-                var femaleEmotionAnim = Scene_Game.Instance.CharacterFemale.state.AddAnimation(1, emotionAnim[isHim ? 0 : (Random.Range(0, 7) % 3) + 1], true, setupPoseFemaleTrack.TrackEnd + 0.01f);
+                female.state.ClearTracks();
+                female.skeleton.SetToSetupPose();
+                var setupPoseFemaleTrack = female.state.SetAnimation(0, winAnimations[isHim ? 2 : Random.Range(0, 6) % 2], false);
+                var femaleEmotionAnim = female.state.AddAnimation(1, emotionAnim[isHim ? 0 : (Random.Range(0, 7) % 3) + 1], true, setupPoseFemaleTrack.TrackEnd + 0.01f);
                 femaleEmotionAnim.MixDuration = 0.5f;
             });
 
-            Scene_Game.SetHUDViewActive(false);
-            Scene_Game.SetLeftRightButtonInteractable(false);
             // Buttons appear only after 1.5s so the celebration plays first; the tweener is kept
             // so OnDisable can cancel it.
-            tweener = Utilities.DelayExecute(1.5f, () =>
+            tweener = DOVirtual.DelayedCall(1.5f, () =>
             {
                 btnRestartGO.SetActive(true);
-                Utilities.UIDOFlyIn(btnRestartGO, LeanTweenType.easeOutCubic);
+                btnRestartGO.transform.localScale = Vector3.zero;
+                btnRestartGO.transform.DOScale(1, 0.3f).SetEase(Ease.OutCubic);
                 // Last level: no fireworks or next button, and clicks are locked at once by
                 // setting isClickEnabled.
-                if (nextLevelId >= DataKeys.Instance.TotalLevelNumber)
+                if (nextLevelId >= LevelManager.Instance.Levels.Count)
                 {
                     txtThankyou.SetActive(true);
                     txtThankyou.GetComponent<RectTransform>().localScale = Vector3.zero;
                     txtThankyou.GetComponent<RectTransform>().DOScale(1, 0.3f);
-                    Utilities.DelayExecute(0.15f, () =>
+                    DOVirtual.DelayedCall(0.15f, () =>
                     {
                         // Two yoyo loops scale to 0.1 and back to 1 over 0.3s, a quick pulse after
                         // the pop-in.
@@ -175,23 +192,17 @@ namespace QuariRen.Stick
                 else
                 {
                     fireWork.SetActive(true);
-                    Utilities.DelayExecute(1.15f, () =>
+                    DOVirtual.DelayedCall(1.15f, () =>
                     {
                         btnNextGO.SetActive(true);
                         // Replaces the stored tweener; if the player does nothing for
-                        // NormalActiveTime seconds, the level list opens. The seconds are cast to
-                        // int before the *1000, so fractions are dropped.
-                        tweener = Utilities.WaitAndKill(this.gameObject, (int)Navigator.services.mainFSM.NormalActiveTime * 1000, () =>
-                        {
-                            navigation.EnqueueURIPattern(URIPatterns.PATTERN_LEVELS, false, true);
-                            navigation.NavigateToNextURI();
-                        });
-                        Utilities.UIDOFlyIn(btnNextGO, LeanTweenType.easeOutCubic);
+                        // NORMAL_ACTIVE_TIME seconds, the level list opens.
+                        tweener = DOVirtual.DelayedCall(NORMAL_ACTIVE_TIME, GameEvent.Popups.TriggerOpenLevelList);
+                        btnNextGO.transform.localScale = Vector3.zero;
+                        btnNextGO.transform.DOScale(1, 0.3f).SetEase(Ease.OutCubic);
                     });
                 }
             });
-
-            navigation.DisableBackButton(true, 0);
         }
 
         /// <summary>
@@ -208,32 +219,43 @@ namespace QuariRen.Stick
             });
         }
 
+        /// <summary>
+        /// Loads the level prefab of this number; when asked to, a copy of it is made and kept
+        /// until the popup closes.
+        /// </summary>
+        private void LoadLevelDataByNumber(int number, bool isInstance, System.Action<GameObject> onLoaded)
+        {
+            GameObject prefab = Resources.Load<GameObject>(ObjTag.LevelPath + number);
+            onLoaded(isInstance ? (nextLevelPrefab = Instantiate(prefab)) : prefab);
+        }
+
         public override void OnClose()
         {
-            CommonAnimation.AnimationOut(gameObject, LeanTweenType.easeInCubic);
+            transform.DOScale(0, 0.3f).SetEase(Ease.InCubic);
             canvasGroupCurrent.interactable = false;
 
             // Waits 0.3s so the out animation can finish before resources are released; unloading
             // runs 0.1s after the destroy.
-            Utilities.DelayExecute(0.3f, () =>
+            DOVirtual.DelayedCall(0.3f, () =>
             {
                 if (nextLevelPrefab != null) {
-                    ResourceHandler.ClearLevelResources(nextLevelPrefab);
                     Destroy(nextLevelPrefab);
                 }
                 
-                Utilities.DelayExecute(0.1f, () => ResourceHandler.UnloadUnusedAssets());
+                DOVirtual.DelayedCall(0.1f, () => Resources.UnloadUnusedAssets());
             });
         }
 
         public void OnNextLevelButtonClick()
         {
             // Acts only when another level exists and no click is yet handled.
-            if (DataKeys.Instance.CurrentLevel < DataKeys.Instance.TotalLevelNumber - 1 && !isClickEnabled)
+            if (LevelManager.Instance.CurrentLevel.id < LevelManager.Instance.Levels.Count - 1 && !isClickEnabled)
             {
-                // With an ad ready, advancing is deferred to the hidden handler; otherwise it
+                isClickEnabled = true;
+                // With an ad shown, advancing is deferred to the hidden handler; otherwise it
                 // happens at once.
-                if (AdsSDK.Instance.IsFullscreenAvailable())
+                EventDispatcher.AddListener<FullscreenAdsHiddenEvent>(OnFullscreenAdsHidden);
+                if (AdManagerFactory.GetAdManager().ShowInterstitialAd())
                 {
                     adsHiddenEvent = OnFullscreenAdsHidden;
                 }
@@ -241,43 +263,36 @@ namespace QuariRen.Stick
                 {
                     OnFullscreenAdsHidden();
                 }
-                isClickEnabled = true;
-                
             }
         }
 
         void ProcessNextLevel()
         {
-            // The new index is also written to PlayerPrefs so it survives a restart.
-            DataKeys.Instance.CurrentLevel++;
-            PlayerPrefs.SetInt(DataKeys.LEVEL_ID, DataKeys.Instance.CurrentLevel);
+            // The next level becomes the current one and is saved, so it survives a restart.
+            LevelManager.Instance.UnlockLevel(nextLevelId);
         }
 
         private void OnFullscreenAdsHidden()
         {
+            EventDispatcher.RemoveListener<FullscreenAdsHiddenEvent>(OnFullscreenAdsHidden);
             ProcessNextLevel();
+            Hide();
+            GamePlayController.instance.ReloadCurrentLevel();
         }
 
         public void OnRestartGameButtonClick()
         {
-            // Blocks this popup's buttons while the replay popup is open; its close callback
-            // restores them and the in animation.
+            // Blocks this popup's buttons while it closes; the level is played again in its place.
             canvasGroupParentContinue.interactable = false;
 
-            CommonAnimation.AnimationOut(gameObject, LeanTweenType.easeInCubic);
-
-            var replayPopup = PopupManager.CreateReplayPopup().gameObject;
-            replayPopup.GetComponent<ReplayPopup>().SetParentParameters(lastPosition, () =>
-            {
-                CommonAnimation.AnimationIn(gameObject);
-                canvasGroupParentContinue.interactable = true;
-            });
+            Hide();
+            GamePlayController.instance.RestartCurrentLevel();
         }
 
         private bool ReturnActiveBtnNext()
         {
             // True only when a later level exists and the saved level is past 21.
-            var isActive = (nextLevelId < DataKeys.Instance.TotalLevelNumber && PlayerPrefs.GetInt(DataKeys.LEVEL_ID) > 21);
+            var isActive = (nextLevelId < LevelManager.Instance.Levels.Count && GameManager.instance.userData.unlocked_level > 21);
 
             return isActive;
         }
