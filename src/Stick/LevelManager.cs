@@ -69,7 +69,7 @@ namespace QuariRen.Stick
         return;
 
       levels[levelId].Unlock();
-      GameManager.instance.userData.unlocked_level = levelId;
+      GameManager.instance.userData.unlocked_level = Mathf.Max(GameManager.instance.userData.unlocked_level, levelId);
       GameManager.instance.SaveUserData();
       UpdateCurrentLevel(levelId);
     }
