@@ -24,6 +24,31 @@ namespace QuariRen.Stick
 
         public static event Action ActionFadeScene;
 
+        public static class UIManager
+        {
+            public static event Action SkipIntroButtonEvent;
+            public static event Action<bool> ActiveSkipIntroEvent;
+            public static event Action<int, int> ShowProgressBarEvent;
+            public static event Action<ProgressBarItemType> ChangeProgressBarEvent;
+            public static event Action ShowMenuEvent;
+            public static event Action ShowGameEvent;
+            public static event Action TapScreenToStartEvent;
+
+            public static void TriggerSkipIntroButton() => SkipIntroButtonEvent?.Invoke();
+
+            public static void TriggerActiveSkipIntro(bool active) => ActiveSkipIntroEvent?.Invoke(active);
+
+            public static void TriggerShowProgressBar(int count, int levelId) => ShowProgressBarEvent?.Invoke(count, levelId);
+
+            public static void TriggerChangeProgressBar(ProgressBarItemType type) => ChangeProgressBarEvent?.Invoke(type);
+
+            public static void TriggerShowMenu() => ShowMenuEvent?.Invoke();
+
+            public static void TriggerShowGame() => ShowGameEvent?.Invoke();
+
+            public static void TriggerTapScreenToStart() => TapScreenToStartEvent?.Invoke();
+        }
+
         public static void TriggerActionFadeScene() => ActionFadeScene?.Invoke();
 
         public static class Gameplay
