@@ -65,6 +65,14 @@ namespace QuariRen.Stick
             public static void TriggerPlayerContinue(bool isContinue) => PlayerContinueEvent?.Invoke(isContinue);
 
             public static void TriggerRestartCurrentLevel() => RestartCurrentLevelEvent?.Invoke();
+
+            // The last clip of the level passed (true: he is saved) or a clip failed (true: she is saved).
+            public static event Action<bool> LevelWinEvent;
+            public static event Action<bool> LevelLoseEvent;
+
+            public static void TriggerLevelWin(bool isSaveHim) => LevelWinEvent?.Invoke(isSaveHim);
+
+            public static void TriggerLevelLose(bool isSaveHer) => LevelLoseEvent?.Invoke(isSaveHer);
         }
 
         public static class Popups

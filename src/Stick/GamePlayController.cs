@@ -1,3 +1,6 @@
+using System;
+using QuariRen.Ads;
+using QuariRen.Config;
 using UnityEngine;
 
 namespace QuariRen.Stick
@@ -29,6 +32,9 @@ namespace QuariRen.Stick
 
 		private int stageId;
 
+		// After the first fullscreen ad of the session the step time paces the next ones.
+		private bool hasShownInters;
+
 		private void Start()
 		{
 		}
@@ -38,106 +44,216 @@ namespace QuariRen.Stick
 		/// </summary>
 		private void OnEnable()
 		{
+			instance = this;
+			adsHiddenEvent = OnFullscreenAdsHidden;
+			EventDispatcher.AddListener(adsHiddenEvent);
+			GameEvent.Gameplay.PlayerContinueEvent += OnPlayerContinue;
+			GameEvent.Gameplay.LevelWinEvent += OnWin;
+			GameEvent.Gameplay.LevelLoseEvent += OnLose;
 		}
 
 		private void OnDisable()
 		{
+			EventDispatcher.RemoveListener(adsHiddenEvent);
+			GameEvent.Gameplay.PlayerContinueEvent -= OnPlayerContinue;
+			GameEvent.Gameplay.LevelWinEvent -= OnWin;
+			GameEvent.Gameplay.LevelLoseEvent -= OnLose;
 		}
 
+		/// <summary>
+		/// Loads the level prefab numbered levelId + 1; false when there is none.
+		/// </summary>
 		public bool SelectLevel(int levelId)
 		{
-			return default(bool);
+			GameObject levelGoResource = Resources.Load<GameObject>(ObjTag.LevelPath + (levelId + 1));
+			if (levelGoResource == null)
+				return false;
+			StartLevelWithGameObject(levelGoResource, levelId);
+			return true;
 		}
 
 		public void StartLevelWithGameObject(GameObject levelGoResource, int levelId)
 		{
+			RemoveLevel();
+			currentLevel = Instantiate(levelGoResource, transParentLevel).GetComponent<LevelController>();
+			currentLevel.LevelId = levelId;
+			stageId = 0;
+			UpdateLevelData(LevelManager.Instance.Levels[levelId]);
+			DoStartLevel();
 		}
 
+		// The level waits for the tap to start.
 		private void DoStartLevel()
 		{
+			gameStatus = GameStatus.StageWaiting;
+			currentLevel.GameOn();
 		}
 
 		private void UpdateLevelData(Level level)
 		{
+			LevelData levelData = GameManager.instance.levelData;
+			levelData.Current = level.id;
+			levelData.LastProcessing = level.id;
+			levelData.Count = LevelManager.Instance.Levels.Count;
+			levelData.MaxStageIndex = currentLevel.GetComponentsInChildren<StageController>(true).Length - 1;
+			levelData.playedStageIndex = stageId;
 		}
 
 		private void RemoveLevel()
 		{
+			if (currentLevel != null)
+				Destroy(currentLevel.gameObject);
+			currentLevel = null;
 		}
 
+		// The level is won: it is marked passed, the next one unlocked and saved, and the win popup opens.
 		private void OnWin(bool isSaveHim)
 		{
+			if (gameStatus != GameStatus.Playing)
+				return;
+			gameStatus = GameStatus.Win;
+			Level level = LevelManager.Instance.Levels[currentLevel.LevelId];
+			level.Win();
+			GameManager.instance.levelData.LastWin = level.id;
+			GameManager.instance.userData.fail_count_on_current_level = 0;
+			UserData.Save(GameManager.instance.userData);
+			SoundController.instance.PlaySfxIfExist(SoundController.instance.LevelSuccess);
+			EventDispatcher.GetEvent<TestLevelWinEvent>()?.Invoke();
+			Menu.instance.OpenWinPopup(level.id, isSaveHim);
+			LevelManager.Instance.UnlockLevel(level.id + 1);
 		}
 
+		// The level is lost: the fail count goes up and the fail popup opens.
 		private void OnLose(bool isSaveHer)
 		{
+			if (gameStatus != GameStatus.Playing)
+				return;
+			gameStatus = GameStatus.Lose;
+			GameManager.instance.userData.fail_count_on_current_level++;
+			UserData.Save(GameManager.instance.userData);
+			GameEvent.UserData.TriggerUserFailCountChange();
+			EventDispatcher.GetEvent<TestLevelLoseEvent>()?.Invoke();
+			Menu.instance.failPopup.Show();
 		}
 
+		private void OnPlayerContinue(bool isContinue)
+		{
+			if (isContinue)
+				OnLoadCurrentStage();
+		}
+
+		/// <summary>
+		/// Plays the current stage again (the continue after a fail), or loads the current level when none is loaded.
+		/// </summary>
 		public void OnLoadCurrentStage()
 		{
+			if (currentLevel == null)
+			{
+				SelectLevel(GameManager.instance.GetCurrentLevelId());
+				return;
+			}
+			gameStatus = GameStatus.Playing;
+			currentLevel.lstStageController[currentLevel.currentStage].OnStartStage();
 		}
 
 		public void OnLoadCurrentLastIntroStage()
 		{
+			gameStatus = GameStatus.Playing;
+			currentLevel.StartLastIntro();
 		}
 
 		public bool IsIntersAdsEligible(Navigation navigation)
 		{
-			return default(bool);
+			return ShouldShowIntersAd(navigation) && AdManagerFactory.GetAdManager().IsInterstitialAdAvailable();
 		}
 
+		/// <summary>
+		/// The first interstitial waits the remote start time from the app's start, later ones the step time from the last fullscreen ad.
+		/// </summary>
 		private bool ShouldShowIntersAd(Navigation navigation)
 		{
-			return default(bool);
+			if (navigation == Navigation.NoWhere)
+				return false;
+			double now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+			int wait = hasShownInters ? RemoteConfigsManager.Instance.GetStepIntersTime() : RemoteConfigsManager.Instance.GetStartIntersTime();
+			return now - GameManager.instance.lastTimeShowInters >= wait;
 		}
 
+		// The tap to start: the level's first stage begins.
 		public void StartPlayCurrentLevel()
 		{
+			if (currentLevel == null || gameStatus != GameStatus.StageWaiting)
+				return;
+			gameStatus = GameStatus.Playing;
+			currentLevel.StartPlayLevel();
 		}
 
 		public void StartLastIntro()
 		{
+			currentLevel.StartLastIntro();
 		}
 
 		public void StartPlayStoryAction()
 		{
+			currentLevel.StartStoryAction();
 		}
 
 		public void SetSkipStoryIntro()
 		{
+			GameEvent.UIManager.TriggerSkipIntroButton();
 		}
 
 		public void HandleFinishStage(int nextStageId)
 		{
+			stageId = nextStageId;
+			currentLevel.currentStage = currentLevel.lstStageController.FindIndex(stage => stage.id == nextStageId);
+			GameManager.instance.levelData.playedStageIndex = currentLevel.currentStage;
+			currentLevel.lstStageController[currentLevel.currentStage].OnStartStage();
 		}
 
+		// Characters pause while the ad shows and resume when it is hidden.
 		public void ShowInterstitialAd()
 		{
+			EventDispatcher.GetEvent<StopAnimationEvent>()?.Invoke();
+			if (!AdManagerFactory.GetAdManager().ShowInterstitialAd())
+				EventDispatcher.GetEvent<StartAnimationEvent>()?.Invoke();
 		}
 
 		private void OnFullscreenAdsHidden()
 		{
+			hasShownInters = true;
+			EventDispatcher.GetEvent<StartAnimationEvent>()?.Invoke();
 		}
 
+		// The level just played is played again, after an interstitial when one is due.
 		public void RestartCurrentLevel()
 		{
+			if (IsIntersAdsEligible(Navigation.RestartLevel))
+				ShowInterstitialAd();
+			SelectLevel(currentLevel != null ? currentLevel.LevelId : GameManager.instance.GetCurrentLevelId());
 		}
 
+		// The current level (a new one after a win or a pick in the level list) is loaded, after an interstitial when one is due.
 		public void ReloadCurrentLevel()
 		{
+			if (IsIntersAdsEligible(Navigation.NextLevel))
+				ShowInterstitialAd();
+			SelectLevel(GameManager.instance.GetCurrentLevelId());
 		}
 
 		public void SetWatchedIntroEp()
 		{
+			GameManager.instance.SetWatchedStoryIntroOfLevel(GameManager.instance.GetCurrentLevelId());
 		}
 
 		public bool HasWatchedIntroEp()
 		{
-			return default(bool);
+			return GameManager.instance.HasWatchedStoryIntroOfLevel(GameManager.instance.GetCurrentLevelId());
 		}
 
 		public void TEST_StartLevelWithGameObject(GameObject levelGoResource, int levelId)
 		{
+			StartLevelWithGameObject(levelGoResource, levelId);
 		}
 	}
 }

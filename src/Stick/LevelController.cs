@@ -35,32 +35,50 @@ namespace QuariRen.Stick
 			set { levelId = value; }
 		}
 
+		// The level's own start calls run before its story intro.
 		private void StartThenItroduction()
 		{
+			eventStartCallStage?.Invoke();
 		}
 
+		// The stages are the level's children, in their order.
 		private void Start()
 		{
+			lstStageController.AddRange(GetComponentsInChildren<StageController>(true));
+			StartThenItroduction();
 		}
 
 		public void GameOn()
 		{
+			GameManager.instance.currentState = GameState.LevelIntro;
 		}
 
 		public void StartPlayLevel()
 		{
+			GameManager.instance.currentState = GameState.GamePlay;
+			GameEvent.UIManager.TriggerShowProgressBar(countStageShowInLevel, levelId + 1);
+			lstStageController[currentStage].OnStartStage();
 		}
 
 		public void StartLastIntro()
 		{
+			lstStageController[currentStage].StartLastIntroClip();
 		}
 
 		public void StartStoryAction()
 		{
+			storyActionClip.OnPlayClip();
 		}
 
 		public void ActionHideAllUI()
 		{
+			Menu.instance.HideAllUI();
+		}
+
+		// A level past the unlocked one does not start.
+		public void OnLockLevelEvent()
+		{
+			Debug.Log("Level " + (levelId + 1) + " is locked");
 		}
 	}
 }

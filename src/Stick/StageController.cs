@@ -34,22 +34,55 @@ namespace QuariRen.Stick
         /// </summary>
         private void Awake()
         {
+            levelController = transform.parent.GetComponent<LevelController>();
         }
 
         public void OnStartStage()
         {
+            EventDispatcher.GetEvent<ResetAllChooseItemButtonEvent>()?.Invoke();
+            EventDispatcher.GetEvent<TestStageStartEvent>()?.Invoke(this);
+            eventStartClip?.Invoke();
+            Invoke(nameof(StartIntroClip), timeDelay);
         }
 
+        // The intro clip has ended: the choose popup offers the stage's items.
         public void OnShowItemButtonEndIntro()
         {
+            GameEvent.Gameplay.ItemChosenEvent += OnItemChosen;
+            Menu.instance.selectStagePopup.Show();
+            Menu.instance.selectStagePopup.OnInitListItemButton(lstChooseItem);
+        }
+
+        /// <summary>
+        /// The pick plays the item's clip; a rewarded item plays it only after its ad, so the
+        /// choice stays open until then.
+        /// </summary>
+        private void OnItemChosen(int itemId)
+        {
+            ChooseItem item = lstChooseItem[itemId];
+            if (item.isRewarded)
+            {
+                item.clipControl.GetComponent<ClipRewardedController>().OnRewardedOptionClick();
+                return;
+            }
+            CloseChoice();
+            item.clipControl.OnPlayClip();
+        }
+
+        public void CloseChoice()
+        {
+            GameEvent.Gameplay.ItemChosenEvent -= OnItemChosen;
+            Menu.instance.selectStagePopup.Hide();
         }
 
         public void StartIntroClip()
         {
+            stageIntroClip.OnPlayClip();
         }
 
         public void StartLastIntroClip()
         {
+            lastIntroClip.OnPlayClip();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -19,6 +20,7 @@ namespace QuariRen.Stick
 
     LevelController levelController;
     int id;
+    bool isPlayingIntro;
 
     void Awake()
     {
@@ -37,16 +39,9 @@ namespace QuariRen.Stick
       // level.
       if(transform.parent.GetSiblingIndex() <= _unlockLevel)
       {
-        if(ProfileManagerEX.Instance.GetActiveEffectType() == EffActiveType.FlashLight)
-        {
-          ProfileManagerEX.Instance.UpdateEffectDataOnGameplayStart();
-        }
-        else
-        {
-          // Deferred 0.1s rather than started in Start, so other objects' Start calls have run
-          // first.
-          Invoke(nameof(OnStartStage), 0.1f);
-        }
+        // Deferred 0.1s rather than started in Start, so other objects' Start calls have run
+        // first.
+        Invoke(nameof(OnStartStage), 0.1f);
       }
       else
       {
@@ -58,14 +53,12 @@ namespace QuariRen.Stick
     {
       GameEvent.ActionFadeScene += OnActionFadeScene;
       GameEvent.UIManager.SkipIntroButtonEvent += OnSkipIntroButtonEvent;
-      GameEvent.Game.ProfileManagerEXEffectEvent += setActiveEachStage;
     }
 
     void OnDisable()
     {
       GameEvent.ActionFadeScene -= OnActionFadeScene;
       GameEvent.UIManager.SkipIntroButtonEvent -= OnSkipIntroButtonEvent;
-      GameEvent.Game.ProfileManagerEXEffectEvent -= setActiveEachStage;
     }
 
     public void OnStartStage()
@@ -85,15 +78,6 @@ namespace QuariRen.Stick
 
           for (int i = 0; i < lstGoParentAction.Count; i++)
             lstActionIntro.AddRange(lstGoParentAction[i].GetComponentsInChildren<ActionController>());
-
-          if (System.Array.Exists(lstActionIntro.ToArray(), x => x.ActionFunc == ActionFunc.USE_SKILL_POWER))
-          {
-            ActionController actionController = System.Array.Find(lstActionIntro.ToArray(), x => x.ActionFunc == ActionFunc.USE_SKILL_POWER);
-            // Only the first USE_SKILL_POWER action is kept; later ones with a higher OrderIndex
-            // are dropped.
-            lstActionIntro.RemoveAll(x => x.ActionFunc == ActionFunc.USE_SKILL_POWER && x.OrderIndex > actionController.OrderIndex);
-          }
-          GameEvent.Game.TriggerDisableButtonPower();
           StartCoroutine(IEStoryStart());
         }
         else
@@ -110,11 +94,12 @@ namespace QuariRen.Stick
 
     public void OnSkipIntroButtonEvent()
     {
-      // Skip does nothing once the intro is marked watched, so a second press cannot fire the skip
-      // ad again.
-      if (!GameManager.instance.HasWatchedStoryIntroOfLevel(GameManager.instance.GetCurrentLevelId()))
+      // Skip works only while the intro plays, so a second press cannot fire the skip ad again.
+      if (isPlayingIntro)
       {
-        GameEvent.Game.TriggerOnSkipIntroAds();
+        isPlayingIntro = false;
+        if (GamePlayController.instance.IsIntersAdsEligible(Navigation.NextStage))
+          GamePlayController.instance.ShowInterstitialAd();
         GameManager.instance.SetWatchedStoryIntroOfLevel(GameManager.instance.GetCurrentLevelId());
 
         if (lstGoParentAction.Count != 0)
@@ -127,12 +112,6 @@ namespace QuariRen.Stick
           foreach (var item in lstActionIntro)
             item.OnSkipAction();
 
-          if (ItemGameplayManager.Instance != null)
-          {
-            ItemGameplayManager.Instance.OnDestroyObject();
-          }
-
-          GameEvent.Game.TriggerOnCheckButtonPowerPrepare();
 
           levelStartEvent?.Invoke();
           StartCoroutine(IELevelStaret());
@@ -162,19 +141,56 @@ namespace QuariRen.Stick
     {
       storyStartEvent?.Invoke();
       levelStartEvent?.Invoke();
-      // The power button opens 1s later, after the 0.2s state reset below has run.
-      DOVirtual.DelayedCall(1f, () =>
-      {
-        GameEvent.Game.TriggerOnOpenPowerButton();
-      });
-      GameEvent.Game.TriggerOnCheckButtonPowerPrepare();
       DOVirtual.DelayedCall(0.2f, () =>
       {
-        GameManager.instance.currentState = GameState.Init;
-        GameEvent.UIManager.TriggerFadeState(false);
-        GameEvent.UIManager.TriggerOnUpdateTextStartClick();
-        GameEvent.Game.TriggerOnHideSignText();
+        GameManager.instance.currentState = GameState.GamePlay;
       });
+    }
+
+    // Every stage of the level is shown.
+    void setActiveEachStage()
+    {
+      foreach (StageController stage in levelController.GetComponentsInChildren<StageController>(true))
+        stage.gameObject.SetActive(true);
+    }
+
+    // The intro's actions play; the level starts once the longest has ended, unless a skip came first.
+    IEnumerator IEStoryStart()
+    {
+      isPlayingIntro = true;
+      GameEvent.UIManager.TriggerActiveSkipIntro(true);
+      storyStartEvent?.Invoke();
+      float end = Time.time;
+      foreach (ActionController action in lstActionIntro)
+      {
+        action.OnAction();
+        end = Mathf.Max(end, Time.time + action.timeDelay + action.timeAction);
+      }
+      yield return new WaitUntil(() => !isPlayingIntro || Time.time >= end);
+      if (!isPlayingIntro)
+        yield break;
+      isPlayingIntro = false;
+      levelStartEvent?.Invoke();
+      yield return IELevelStaret();
+    }
+
+    IEnumerator IEStoryStartNoParent()
+    {
+      isPlayingIntro = true;
+      GameEvent.UIManager.TriggerActiveSkipIntro(true);
+      storyStartEvent?.Invoke();
+      yield return new WaitForSeconds(1f);
+      isPlayingIntro = false;
+      levelStartEvent?.Invoke();
+      yield return IELevelStaret();
+    }
+
+    // The intro is over: the skip button goes and the level starts as a tap on the screen starts it.
+    IEnumerator IELevelStaret()
+    {
+      GameEvent.UIManager.TriggerActiveSkipIntro(false);
+      yield return new WaitForSeconds(0.5f);
+      GameEvent.UIManager.TriggerTapScreenToStart();
     }
   }
 }
