@@ -101,8 +101,12 @@ namespace QuariRen.Stick
 
 		private void RemoveLevel()
 		{
+			// The old level leaves its parent at once, so the new one is the only child there.
 			if (currentLevel != null)
+			{
 				Destroy(currentLevel.gameObject);
+				currentLevel.transform.SetParent(null);
+			}
 			currentLevel = null;
 		}
 
