@@ -46,12 +46,12 @@ namespace QuariRen.Tests
         {
             int finished = 0;
             EventDispatcher.AddListener<FinishLoadingEvent>(() => finished++);
-            Scene.Build();
+            GameObject canvas = Scene.Build();
             Host.Run(1);
             Assert.Equal(0, finished);
             Host.Run(GameManager.instance.GetLoadingTime());
             Assert.Equal(1, finished);
-            Assert.Equal(1f, Object.FindObjectOfType<UnityEngine.UI.Slider>().value);
+            Assert.Equal(1f, canvas.GetComponentInChildren<UnityEngine.UI.Slider>(true).value);
             Host.Run(1);
             Assert.Equal(1, finished);
         }

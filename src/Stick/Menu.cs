@@ -5,6 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Google.Play.Review;
 using Firebase.Analytics;
+using QuariRen.Ads;
+using QuariRen.Config;
+using QuariRen.Save;
 
 namespace QuariRen.Stick
 {
@@ -65,6 +68,7 @@ namespace QuariRen.Stick
 
 		private bool isLoadingFinished;
 		public bool IsLoadingFinished => isLoadingFinished;
+		private bool isInMainMenu;
 
 		private void Awake()
 		{
@@ -74,36 +78,36 @@ namespace QuariRen.Stick
 
 		private void OnEnable()
 		{
-			EventController.FinishTutorial.OnBeginLevel += OnShowGame;
-			EventController.ShowAchievementBar.OnShowProgressBar += OnShowProgressBar;
-			EventController.ChangeAchievementBar.OnChangeProgressBar += OnChangeProgressBar;
-			EventController.ShowMenu.OnShowMenu += OnShowMain;
-			EventController.ShowGame.OnShowGame += OnShowGame;
-			EventController.TapScreenToStart.OnTapScreenToStart += HandleTapToStartLevel;
-			EventController.OnActiveSkipIntro += SetActiveSkipIntroEpButton;
-			finishLoadingEvent = EventController.FinishLoading.TriggeredEvent;
-			finishLoadingEvent += OnLoadingFinished;
-			bannerLoadedEvent = EventController.BannerLoaded.TriggeredEvent;
-			bannerLoadedEvent += OnBannerLoaded;
-			showNoAdsPopupEvent = EventController.ShowNoAds.TriggeredEvent;
-			showNoAdsPopupEvent += OnShowNoAdsPopup;
-			resetAllChooseItemButtonEvent = EventController.ResetAllChooseItemButton.TriggeredEvent;
-			resetAllChooseItemButtonEvent += OnResetAllChooseItemButton;
+			GameEvent.UIManager.ShowProgressBarEvent += OnShowProgressBar;
+			GameEvent.UIManager.ChangeProgressBarEvent += OnChangeProgressBar;
+			GameEvent.UIManager.ShowMenuEvent += OnShowMain;
+			GameEvent.UIManager.ShowGameEvent += OnShowGame;
+			GameEvent.UIManager.TapScreenToStartEvent += HandleTapToStartLevel;
+			GameEvent.UIManager.ActiveSkipIntroEvent += SetActiveSkipIntroEpButton;
+			GameEvent.Popups.OpenLevelListEvent += levelPopup.Show;
+			finishLoadingEvent = OnLoadingFinished;
+			EventDispatcher.AddListener(finishLoadingEvent);
+			bannerLoadedEvent = OnBannerLoaded;
+			EventDispatcher.AddListener(bannerLoadedEvent);
+			showNoAdsPopupEvent = OnShowNoAdsPopup;
+			EventDispatcher.AddListener(showNoAdsPopupEvent);
+			resetAllChooseItemButtonEvent = OnResetAllChooseItemButton;
+			EventDispatcher.AddListener(resetAllChooseItemButtonEvent);
 		}
 
 		private void OnDisable()
 		{
-			EventController.FinishTutorial.OnBeginLevel-= OnShowGame;
-			EventController.ShowAchievementBar.OnShowProgressBar -= OnShowProgressBar;
-			EventController.ChangeAchievementBar.OnChangeProgressBar -= OnChangeProgressBar;
-			EventController.ShowMenu.OnShowMenu -= OnShowMain;
-			EventController.ShowGame.OnShowGame -= OnShowGame;
-			EventController.TapScreenToStart.OnTapScreenToStart -= HandleTapToStartLevel;
-			EventController.OnActiveSkipIntro -= SetActiveSkipIntroEpButton;
-			finishLoadingEvent -= OnLoadingFinished;
-			bannerLoadedEvent -= OnBannerLoaded;
-			showNoAdsPopupEvent -= OnShowNoAdsPopup;
-			resetAllChooseItemButtonEvent -= OnResetAllChooseItemButton;
+			GameEvent.UIManager.ShowProgressBarEvent -= OnShowProgressBar;
+			GameEvent.UIManager.ChangeProgressBarEvent -= OnChangeProgressBar;
+			GameEvent.UIManager.ShowMenuEvent -= OnShowMain;
+			GameEvent.UIManager.ShowGameEvent -= OnShowGame;
+			GameEvent.UIManager.TapScreenToStartEvent -= HandleTapToStartLevel;
+			GameEvent.UIManager.ActiveSkipIntroEvent -= SetActiveSkipIntroEpButton;
+			GameEvent.Popups.OpenLevelListEvent -= levelPopup.Show;
+			EventDispatcher.RemoveListener(finishLoadingEvent);
+			EventDispatcher.RemoveListener(bannerLoadedEvent);
+			EventDispatcher.RemoveListener(showNoAdsPopupEvent);
+			EventDispatcher.RemoveListener(resetAllChooseItemButtonEvent);
 		}
 
 		private void Start()
@@ -112,7 +116,7 @@ namespace QuariRen.Stick
 
 			FadeInPanel(3.0f);
 
-			this.InvokeAction(0.5f, () =>
+			DOVirtual.DelayedCall(0.5f, () =>
 						{
 							GameCenterManager.shared.SetOpenGameCenterPopup(false);
 							GameCenterManager.shared.SetPauseStatus(false);
@@ -146,14 +150,15 @@ namespace QuariRen.Stick
 
 		private void OnBannerLoaded()
 		{
-			MaxSdkManager.Instance.ShowBanner();
+			if (ShouldShowBanner())
+				AdManagerFactory.GetAdManager().DisplayBannerAd();
 		}
 
 		private bool ShouldShowBanner()
 		{
-			if (ProfileManager.BlockAd)
+			if (PlayerPrefs.GetInt(PlayerPrefsKey.REMOVE_AD, 0) == 1)
 				return false;
-			if (ProfileManager.CurrentLevel <= 3)
+			if (GameManager.instance.GetCurrentLevelId() + 1 <= 3)
 				return false;
 			return true;
 		}
@@ -165,14 +170,14 @@ namespace QuariRen.Stick
 
 		private void HandleLoadingFinished()
 		{
-			if (GameDataController.isLoadingFinished)
+			if (LevelManager.Instance.Levels != null)
 			{
 				isLoadingFinished = true;
 			}
 			else
 			{
 				isLoadingFinished = false;
-				this.InvokeAction(0.1f, new Action(HandleLoadingFinished));
+				DOVirtual.DelayedCall(0.1f, HandleLoadingFinished);
 
 				return;
 			}
@@ -201,7 +206,7 @@ namespace QuariRen.Stick
 
 		private void PreloadAds()
 		{
-			availableLevelId = ProfileManager.CurrentAvailableLevel;
+			availableLevelId = GameManager.instance.GetCurrentLevelId() + 1;
 
 			availableLevelPrefab = LoadAvailableLevelPrefab();
 		}
@@ -213,20 +218,20 @@ namespace QuariRen.Stick
 
 		private void DisableGameLoadingPopup()
 		{
-			this.DestroyDelay(0.5f);
+			Destroy(gameObject, 0.5f);
 		}
 
 		private void LoadLastProcessingLevel()
 		{
-			GamePlayController.LoadProcessingLevel();
+			GamePlayController.instance.OnLoadCurrentStage();
 		}
 
 		private void StartLoadedLevel()
 		{
 			UIMenu.SetActive(false);
-			GamePlayController.isInMainMenu = false;
+			isInMainMenu = false;
 
-			this.InvokeAction(0.6f, OnShowGame);
+			DOVirtual.DelayedCall(0.6f, OnShowGame);
 		}
 
 		private GameObject LoadAvailableLevelPrefab()
@@ -236,7 +241,7 @@ namespace QuariRen.Stick
 
 			try
 			{
-				return (GameObject)Resources.Load(PathManager.CurrentMapPath(availableLevelId), typeof(GameObject));
+				return (GameObject)Resources.Load(ObjTag.LevelPath + availableLevelId, typeof(GameObject));
 			}
 			catch (Exception e)
 			{
@@ -247,46 +252,31 @@ namespace QuariRen.Stick
 
 		public void RestartCurrentLevel()
 		{
-			SetForceInitLevelPopup();
 			if (winPopup.isActiveAndEnabled)
 				winPopup.Hide();
-			GamePlayController.RestartProcessingLevel();
+			GamePlayController.instance.RestartCurrentLevel();
 		}
 
 		public void ReloadCurrentLevel()
 		{
-			SoundManager.Instance.PlaySound(Fx._Click);
+			SoundController.instance.PlaySfxIfExist(SoundController.instance.Button);
 
 			winPopup.Hide();
 
-			GamePlayController.progressStatus = ProgressStatus.RESTART;
-
-			GamePlayController.LoadGameplay(ProfileManager.CurrentLevel);
-
-			GamePlayController.StartLevel();
-
-			LoadingBarPopup.IsActive = false;
+			GamePlayController.instance.ReloadCurrentLevel();
 		}
 
 		public void OnLevelButtonClick()
 		{
-			if (GamePlayController.UIGameplay.activeInHierarchy)
+			if (UIGamePlay.activeInHierarchy)
 				return;
 
-			LevelPopup.PopupEpIndex = ProfileManager.CurrentChapter;
-			LevelPopup.PopupLvIndex = ProfileManager.CurrentLevel;
-
-			LevelPopup.ShowByEp(ProfileManager.CurrentChapter);
-		}
-
-		public void SetForceInitLevelPopup()
-		{
-			PlayerPrefs.SetInt(PrefKeys.ForceLoadPopupIndex, 1);
+			levelPopup.Show();
 		}
 
 		public void OnSettingButtonClick()
 		{
-			SoundManager.Instance.PlaySound(Fx._Click);
+			SoundController.instance.PlaySfxIfExist(SoundController.instance.Button);
 			settingPopup.Show();
 		}
 
@@ -331,7 +321,7 @@ namespace QuariRen.Stick
 			{
 				if (child.gameObject.activeSelf == true)
 				{
-					child.ProcessChange(processBarItemType);
+					child.OnChangeValue(processBarItemType);
 					break;
 				}
 			}
@@ -375,7 +365,7 @@ namespace QuariRen.Stick
 
 		public void OnShowMain()
 		{
-			if (GamePlayController.isInMainMenu == false)
+			if (isInMainMenu == false)
 				FadeInPanel(0.3f);
 
 			ResetMainMenu();
@@ -390,14 +380,12 @@ namespace QuariRen.Stick
 
 			ContentBuildStage.SetActive(true);
 
-			GamePlayController.isInMainMenu = true;
-			GamePlayController.ContainerSteps.SetActive(false);
-			GamePlayController.ContainerGO.SetActive(true);
+			isInMainMenu = true;
 		}
 
 		private void ShowAnimMenu()
 		{
-			this.InvokeAction(0.1f, () =>
+			DOVirtual.DelayedCall(0.1f, () =>
 			{
 				Vector3 targetPosition = ButtonSettingGO.transform.localPosition;
 				targetPosition.x = 0.0f;
@@ -415,13 +403,12 @@ namespace QuariRen.Stick
 				LogoGO.transform.localScale = Vector3.zero;
 				tweenerLogo = LogoGO.transform.DOScale(logoTargetScale, 0.5f);
 				
-				levelText.text = "Level " + (ProfileManager.CurrentChapter + 1) + "-" + ProfileManager.CurrentLevel;
+				levelText.text = "Level " + (GameManager.instance.GetCurrentLevelId() / GameConfigManager.Instance.GameConfig.levelPerChapter + 1) + "-" + (GameManager.instance.GetCurrentLevelId() + 1);
 
 				HideAllUI();
 
 				availableLevelPrefab = LoadAvailableLevelPrefab();
 			});
-			MenuEpManger.Instance.Show();
 		}
 
 		public void OnShowGame()
@@ -431,13 +418,11 @@ namespace QuariRen.Stick
 
 			isPlayingAnimShow = true;
 
-			this.InvokeAction(0.2f, () =>
+			DOVirtual.DelayedCall(0.2f, () =>
 			{
 				UIMenu.SetActive(false);
 
-				GamePlayController.LoadGameplay(ProfileManager.CurrentLevel);
-
-				LoadingBarPopup.IsActive = false;
+				GamePlayController.instance.SelectLevel(GameManager.instance.GetCurrentLevelId());
 
 				isPlayingAnimShow = false;
 
@@ -479,30 +464,34 @@ namespace QuariRen.Stick
 
 		public void DisplayNotice(string noticeText)
 		{
-			infoNotice.DisplayNotice(noticeText);
+			Instantiate(infoNotice, infoNotice.transform.parent).ShowNotice(noticeText);
 		}
 
 		public void HandleTapToStartLevel()
 		{
-			GamePlayController.StartLevel();
+			GamePlayController.instance.StartPlayCurrentLevel();
 		}
 
 		public void OpenWinPopup(int levelId, bool isSaveHim)
 		{
-			winPopup.levelIndex = levelId;
+			winPopup.SetLevelData(levelId, isSaveHim);
 			winPopup.Show();
+			if (levelId == LevelManager.Instance.Levels.Count - 1)
+				comingSoonPopup.Show();
+			if (levelId + 1 == RemoteConfigsManager.Instance.GetRateLevel() && !SectionSettings.HasRate)
+				ratingPopup.Show();
 		}
 
 		public void LoadTheFirstLevel()
 		{
-			ProfileManager.CurrentLevel = ProfileManager.PlayableLevelTutorial;
+			LevelManager.Instance.UpdateCurrentLevel(0);
 
-			GamePlayController.LoadGameplay(ProfileManager.CurrentLevel);
+			GamePlayController.instance.SelectLevel(GameManager.instance.GetCurrentLevelId());
 		}
 		public void OnSkipIntroButtonClick()
 		{
 			goSkipIntroButton.SetActive(false);
-			GamePlayController.SkipIntroduction();
+			GamePlayController.instance.SetSkipStoryIntro();
 		}
 
 		public void SetActiveSkipIntroEpButton(bool value)
@@ -512,11 +501,14 @@ namespace QuariRen.Stick
 
 		private void OnShowNoAdsPopup()
 		{
-			if (GamePlayController.UIGameplay.activeInHierarchy)
+			if (UIGamePlay.activeInHierarchy)
 				return;
 
 			noAdsPopup.gameObject.SetActive(true);
-			noAdsPopup.Show();
+			if (GameManager.instance.NetStatus == NetworkStatus.Bad)
+				DisplayNotice(Strings.NETWORK_ERROR_MESSAGE);
+			else
+				noAdsPopup.Show(null);
 		}
 
 		private void OnResetAllChooseItemButton()

@@ -16,6 +16,7 @@ namespace QuariRen.Stick
         private Sprite imageFail;
         [SerializeField]
         private Image image;
+        public Text text;
 
         public int id;
 
