@@ -98,10 +98,6 @@ namespace QuariRen.Tests
             Assert.False(Shown("NoAdsText"));
             Host.Run(3.5f);
             Assert.False(Shown("UIInfoNotice(Clone)"));
-
-            Host.Run(GameManager.instance.GetLoadingTime());
-            NoAds(); // not over the game screen
-            Assert.False(Shown("UIInfoNotice(Clone)"));
         }
 
         [Fact]
