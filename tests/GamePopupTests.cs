@@ -15,23 +15,15 @@ namespace QuariRen.Tests
     {
         List<SkeletonAnimation> characters;
 
-        // The scene, with a loaded level standing in for the play issue's: at its first stage, with two characters.
+        // The scene with the first level loaded, at its first stage.
         T Launch<T>() where T : Component
         {
             GameObject canvas = Scene.Build();
-            var level = new GameObject("Level").AddComponent<LevelController>();
-            var names = typeof(AnimationKeys).GetFields().Select(f => ((string)f.GetValue(null), 1f)).ToArray();
-            characters = level.gameObject.AddComponent<JoyCharacterController>().lstAnimation;
-            for (int i = 0; i < 2; i++)
-            {
-                var character = new GameObject("Character" + i).AddComponent<SkeletonAnimation>();
-                character.skeletonDataAsset = SkeletonDataAsset.Create(new SkeletonData(names));
-                character.transform.SetParent(level.transform, false);
-                characters.Add(character);
-            }
-            GamePlayController.instance = new GameObject("GamePlay").AddComponent<GamePlayController>();
-            GamePlayController.instance.currentLevel = level;
             Host.Run(0.5f);
+            GameManager.instance.SetWatchedStoryIntroOfLevel(0);
+            GamePlayController.instance.SelectLevel(0);
+            Host.Run(0.1f);
+            characters = GamePlayController.instance.currentLevel.GetComponentInChildren<JoyCharacterController>().lstAnimation;
             return canvas.GetComponentInChildren<T>(true);
         }
 
@@ -55,7 +47,7 @@ namespace QuariRen.Tests
             items = Init(3);
             Assert.Equal(new[] { 0, 1, 2 }, items.Select(b => b.ID));
             Assert.Equal(new[] { "item0", "item1", "item2" }, items.Select(b => Part(b, "ButtonImage").GetComponent<UnityEngine.UI.Image>().sprite.name));
-            Assert.Equal(new[] { "ItemButton(Clone)", "ItemRewardedButton(Clone)", "ItemButton(Clone)" }, items.Select(b => b.gameObject.name));
+            Assert.Equal(new[] { false, true, false }, items.Select(b => b.transform.Cast<Transform>().Any(t => t.name.EndsWith("AdIcon"))));
 
             Assert.True(Host.Tap(items[2].gameObject));
             Assert.Equal(new[] { false, false, true }, items.Select(Lit));

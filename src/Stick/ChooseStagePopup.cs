@@ -52,6 +52,7 @@ namespace QuariRen.Stick
                     // Each item gets its own copy of one of the two serialized buttons, beside it.
                     var template = lstItem[i].isRewarded ? itemRewardedButton : itemButton;
                     var newItemButton = Instantiate(template, template.transform.parent);
+                    newItemButton.name = "Item" + i;
                     newItemButton.SetActive(true);
                     ItemChooseButton itemChoose = newItemButton.GetComponent<ItemChooseButton>();
                     itemChoose.OnSetUpItem(lstItem[i]);
@@ -68,6 +69,7 @@ namespace QuariRen.Stick
                 {
                     var template = lstItem[i].isRewarded ? itemRewardedButton : itemButton;
                     var newItemButton = Instantiate(template, template.transform.parent);
+                    newItemButton.name = "Item" + i;
                     newItemButton.SetActive(true);
                     ItemChooseButton itemChoose = newItemButton.GetComponent<ItemChooseButton>();
                     itemChoose.OnSetUpItem(lstItem[i]);

@@ -108,12 +108,11 @@ namespace QuariRen.Stick
         }
 
         /// <summary>
-        /// Reports the click to the owning popup by ID; currentPopup must be set by
-        /// OnInitListItemButton first.
+        /// Reports the pick by ID: the shown popup and the stage that offered the items hear it.
         /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
-            currentPopup.HandleOnItemClicked(ID);
+            GameEvent.Gameplay.TriggerItemChosen(ID);
         }
 
         #region DEBUG

@@ -156,7 +156,9 @@ namespace UnityEngine
             Button button = go.GetComponent<Button>();
             if (button != null && button.enabled)
             {
-                if (!button.interactable) return false;
+                for (Transform t = go.transform; t != null; t = t.parent)
+                    if (t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.interactable) button = null;
+                if (button == null || !button.interactable) return false;
                 button.onClick.Invoke();
                 return true;
             }
@@ -253,7 +255,6 @@ namespace UnityEngine
                 Component n = i == 0 ? copy.transform : (Component)Activator.CreateInstance(c.GetType(), true);
                 if (i == 0 && c is RectTransform) { n = new RectTransform(); copy.transform.MoveTo((Transform)n); copy.components[0] = n; }
                 n.gameObject = copy;
-                n.name = c.name;
                 if (i > 0) copy.components.Add(n);
                 if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
                 map[c] = n;

@@ -12,7 +12,18 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name;
+        string objectName;
+
+        // A component's name is its GameObject's.
+        public string name
+        {
+            get => this is Component c && c.gameObject is GameObject go ? go.name : objectName;
+            set
+            {
+                if (this is Component c && c.gameObject is GameObject go) go.name = value;
+                else objectName = value;
+            }
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -102,7 +113,6 @@ namespace UnityEngine
             }
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             if (activeInHierarchy && !IsAsset) Lifecycle.Awaken(c);
             return c;
