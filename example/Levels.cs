@@ -1,6 +1,8 @@
 // The placeholder level prefabs, as the game's level prefabs would hold them: a story intro, two
 // stages of three items each (stage 1: one pass, two fails; stage 2: a pass, a fail and a rewarded
-// pass) and blank skeletons whose animations carry the names the code plays.
+// pass) and blank skeletons whose animations carry the names the code plays. The story clip plays
+// as the story starts (it shows nothing). Each stage's second clip is its pass, named with the pass
+// item's index and a B first: the mark from which the auto-run tool (TestAutoRun) reads the answer.
 using System.Collections.Generic;
 using QuariRen.Stick;
 using Spine;
@@ -42,19 +44,25 @@ namespace QuariRen.Example
             GameObject intro = Child(story.gameObject, "Intro");
             Action(intro, "IntroWalk", him, "walk", 1.5f);
             story.Set("lstGoParentAction", new List<GameObject> { intro });
+            ClipController storyClip = Clip(story, "StoryClip", ClipType.StoryAction, her, "idle", null);
+            storyClip.GetComponentInChildren<ActionController>().actionType = ActionType.None;
+            controller.Set("storyActionClip", storyClip);
+            story.storyStartEvent = new UnityEvent();
+            story.storyStartEvent.AddListener(controller.StartStoryAction);
 
             StageController stage1 = Stage(level, 0), stage2 = Stage(level, 1);
             stage1.lstChooseItem = new List<ChooseItem>
             {
-                Item(Clip(stage1, "Stage1Pass", ClipType.Pass, him, "happy", stage2), "item_rope"),
+                Item(Clip(stage1, "0B_Stage1Pass", ClipType.Pass, him, "happy", stage2), "item_rope"),
                 Item(Clip(stage1, "Stage1FailA", ClipType.Fail, her, "cry", null), "item_balloon"),
                 Item(Clip(stage1, "Stage1FailB", ClipType.Fail, him, "cry", null), "item_umbrella")
             };
+            ClipController pass = Clip(stage2, "0B_Stage2Pass", ClipType.Pass, her, "happy", null);
             ClipController rewarded = Clip(stage2, "Stage2Rewarded", ClipType.Pass, her, "happy", null);
             rewarded.gameObject.AddComponent<ClipRewardedController>();
             stage2.lstChooseItem = new List<ChooseItem>
             {
-                Item(Clip(stage2, "Stage2Pass", ClipType.Pass, her, "happy", null), "item_ladder"),
+                Item(pass, "item_ladder"),
                 Item(Clip(stage2, "Stage2Fail", ClipType.Fail, him, "cry", null), "item_candle"),
                 Item(rewarded, "item_jetpack", true)
             };
@@ -82,7 +90,7 @@ namespace QuariRen.Example
         }
 
         // A clip whose one action plays an animation; the action's callback ends the clip.
-        static ClipController Clip(StageController stage, string name, ClipType type, SkeletonAnimation actor, string anim, StageController next)
+        static ClipController Clip(Component stage, string name, ClipType type, SkeletonAnimation actor, string anim, StageController next)
         {
             ClipController clip = Child(stage.gameObject, name).AddComponent<ClipController>();
             clip.clipType = type;

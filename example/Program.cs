@@ -4,6 +4,7 @@
 //   tap NAME   tap the active object NAME
 //   screen     print the active objects with their text and sprite
 //   pause / resume   leave the app and come back
+// Started with --autorun, the debug tools are on: the auto-run plays the levels without taps.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -14,7 +15,7 @@ namespace QuariRen.Example
     {
         public static void Main(string[] args)
         {
-            Scene.Build();
+            Scene.Build(Array.IndexOf(args, "--autorun") >= 0);
             Host.Run(Host.FrameTime);
             string line;
             while ((line = Console.ReadLine()) != null)

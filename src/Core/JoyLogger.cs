@@ -13,22 +13,22 @@ namespace QuariRen.Core
 
         [Conditional("DEFINE_1")]
         [Conditional("DEFINE_2")]
-        public static void Log(string text) { }
+        public static void Log(string text) { UnityEngine.Debug.Log(text); }
 
         [Conditional("DEFINE_1")]
         [Conditional("DEFINE_2")]
-        public static void LogError(string text) { }
+        public static void LogError(string text) { UnityEngine.Debug.LogError(text); }
 
         [Conditional("DEFINE_1")]
         [Conditional("DEFINE_2")]
-        public static void LogFormat(string format, params object[] args) { }
+        public static void LogFormat(string format, params object[] args) { UnityEngine.Debug.LogFormat(format, args); }
 
         [Conditional("DEFINE_1")]
         [Conditional("DEFINE_2")]
-        public static void LogWarning(string text) { }
+        public static void LogWarning(string text) { UnityEngine.Debug.LogWarning(text); }
 
         [Conditional("DEFINE_1")]
         [Conditional("DEFINE_2")]
-        public static void LogErrorFormat(string format, params object[] args) { }
+        public static void LogErrorFormat(string format, params object[] args) { UnityEngine.Debug.LogErrorFormat(format, args); }
     }
 }

@@ -6,15 +6,22 @@ namespace QuariRen.Stick
     
     /// <summary>
     /// Unity stores serialized enum fields by value, so add new clip kinds only at the end.
+    /// The upper-case names are the auto-run tool's (TestAutoRun) names for the kinds they equal;
+    /// STORY_INTRO equals StoryAction, so LastIntro keeps the value after it.
     /// </summary>
     public enum ClipType
     {
         StageIntro,
+        CLIP_INTRO = StageIntro,
         Pass,
+        RESULT_WIN = Pass,
         Fail,
+        TOOL = Fail,
         ResetStage,
         ResetStory,
         StoryAction,
+        CLIP = LastIntro,
+        STORY_INTRO = StoryAction,
         LastIntro
     }
 }

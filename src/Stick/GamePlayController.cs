@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using QuariRen.Ads;
 using QuariRen.Config;
 using UnityEngine;
@@ -258,6 +259,53 @@ namespace QuariRen.Stick
 		public void TEST_StartLevelWithGameObject(GameObject levelGoResource, int levelId)
 		{
 			StartLevelWithGameObject(levelGoResource, levelId);
+		}
+
+		// The auto-run tool (TestAutoRun) plays through these: levels by their number from 1, the level played
+		// (-1 when none is loaded) and its current stage.
+		public int CurrentLevelId => currentLevel != null ? currentLevel.LevelId : -1;
+
+		public Level GetLevelData()
+		{
+			return currentLevel != null ? LevelManager.Instance.Levels[currentLevel.LevelId] : null;
+		}
+
+		public StageData GetStageData()
+		{
+			return currentLevel.lstStageController[currentLevel.currentStage].GetStageData();
+		}
+
+		// The tool's flag has no counterpart here.
+		public void LoadLevel(int levelNumber, bool flag = true)
+		{
+			SelectLevel(levelNumber - 1);
+		}
+
+		// The saved progress is read again.
+		public void LoadData()
+		{
+			GameManager.instance.userData = UserData.Load(UserData.path);
+		}
+
+		/// <summary>
+		/// Moves on: a won level goes on to the next, as the win popup's Next button does once the win is shown;
+		/// a stage waiting for its pick is passed over to the next stage, or the win. While a clip plays the
+		/// level goes on by itself.
+		/// </summary>
+		public void NextStage()
+		{
+			if (gameStatus == GameStatus.Win)
+			{
+				DOVirtual.DelayedCall(1f, Menu.instance.ReloadCurrentLevel);
+				return;
+			}
+			if (gameStatus != GameStatus.Playing || currentLevel.lstStageController[currentLevel.currentStage].IsPlayingAnim())
+				return;
+			currentLevel.lstStageController[currentLevel.currentStage].CloseChoice();
+			if (currentLevel.currentStage + 1 < currentLevel.lstStageController.Count)
+				HandleFinishStage(currentLevel.lstStageController[currentLevel.currentStage + 1].id);
+			else
+				GameEvent.Gameplay.TriggerLevelWin(false);
 		}
 	}
 }

@@ -13,6 +13,9 @@ namespace QuariRen.Stick
     public bool inProgress = false;
     public bool unlocked = false;
 
+    // The level's number as the player sees it, which the auto-run tool (TestAutoRun) logs and finds in clip names.
+    public int Id => id + 1;
+
     public void Win()
     {
       passed = true;

@@ -28,6 +28,9 @@ namespace QuariRen.Stick
 
         private LevelController levelController;
 
+        // The choice is open from the end of the intro until a pick closes it.
+        private bool isChoosing;
+
         /// <summary>
         /// Awake runs before OnEnable and Start, so setup placed here is ready before other
         /// scripts' Start.
@@ -49,6 +52,7 @@ namespace QuariRen.Stick
         public void OnShowItemButtonEndIntro()
         {
             GameEvent.Gameplay.ItemChosenEvent += OnItemChosen;
+            isChoosing = true;
             Menu.instance.selectStagePopup.Show();
             Menu.instance.selectStagePopup.OnInitListItemButton(lstChooseItem);
         }
@@ -72,6 +76,7 @@ namespace QuariRen.Stick
         public void CloseChoice()
         {
             GameEvent.Gameplay.ItemChosenEvent -= OnItemChosen;
+            isChoosing = false;
             Menu.instance.selectStagePopup.Hide();
         }
 
@@ -83,6 +88,23 @@ namespace QuariRen.Stick
         public void StartLastIntroClip()
         {
             lastIntroClip.OnPlayClip();
+        }
+
+        // What the auto-run tool (TestAutoRun) reads of the stage.
+        public StageData GetStageData()
+        {
+            return new StageData(this);
+        }
+
+        public int GetStage()
+        {
+            return id;
+        }
+
+        // A clip of the stage plays, or it has not reached its choice yet.
+        public bool IsPlayingAnim()
+        {
+            return !isChoosing;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace QuariRen.Stick
         private TestLevelLoseEvent testLevelLoseEvent;
         private StartNextStageEvent startNextStageEvent;
         
-        private LevelController levelController;
+        private GamePlayController levelController => GamePlayController.instance;
         private StageController stageController;
         
         private List<int> listStageClipIndex;
@@ -81,31 +81,28 @@ namespace QuariRen.Stick
             // first clip.
             TestAutoRunData.OnNextStage = false;
             
-            // Must run before any BuddyEvent lookup below.
-            Buddy.Initialize();
+            // The handlers are kept in their fields, so OnDisable removes the same delegates.
             
-            finishLoadingEvent = (FinishLoadingEvent) BuddyEvent.GetEvent<FinishLoadingEvent>();
-            // Every listener is registered under the same "TestAutoRun" key, and OnDisable removes
-            // them by that key.
-            finishLoadingEvent.AddListener("TestAutoRun", OnLoadingFinished);
+            finishLoadingEvent = OnLoadingFinished;
+            EventDispatcher.AddListener(finishLoadingEvent);
             
-            testClipStartEvent = (TestClipStartEvent) BuddyEvent.GetEvent<TestClipStartEvent>();
-            testClipStartEvent.AddListener("TestAutoRun", OnClipStart);
+            testClipStartEvent = OnClipStart;
+            EventDispatcher.AddListener(testClipStartEvent);
             
-            testClipEndEvent = (TestClipEndEvent) BuddyEvent.GetEvent<TestClipEndEvent>();
-            testClipEndEvent.AddListener("TestAutoRun", OnClipEnd);
+            testClipEndEvent = OnClipEnd;
+            EventDispatcher.AddListener(testClipEndEvent);
             
-            testStageStartEvent = (TestStageStartEvent) BuddyEvent.GetEvent<TestStageStartEvent>();
-            testStageStartEvent.AddListener("TestAutoRun", OnStageStart);
+            testStageStartEvent = OnStageStart;
+            EventDispatcher.AddListener(testStageStartEvent);
             
-            testLevelWinEvent = (TestLevelWinEvent) BuddyEvent.GetEvent<TestLevelWinEvent>();
-            testLevelWinEvent.AddListener("TestAutoRun", OnLevelWin);
+            testLevelWinEvent = OnLevelWin;
+            EventDispatcher.AddListener(testLevelWinEvent);
             
-            testLevelLoseEvent = (TestLevelLoseEvent) BuddyEvent.GetEvent<TestLevelLoseEvent>();
-            testLevelLoseEvent.AddListener("TestAutoRun", OnLevelLose);
+            testLevelLoseEvent = OnLevelLose;
+            EventDispatcher.AddListener(testLevelLoseEvent);
             
-            startNextStageEvent = (StartNextStageEvent) BuddyEvent.GetEvent<StartNextStageEvent>();
-            startNextStageEvent.AddListener("TestAutoRun", OnNextStage);
+            startNextStageEvent = OnNextStage;
+            EventDispatcher.AddListener(startNextStageEvent);
         }
 
         private void OnDisable() {
@@ -113,17 +110,14 @@ namespace QuariRen.Stick
                 return;
             }
             
-            // Listeners are removed before Buddy.Clear so nothing is left pointing at a cleared
-            // system.
-            finishLoadingEvent.RemoveListener("TestAutoRun");
-            testClipStartEvent.RemoveListener("TestAutoRun");
-            testClipEndEvent.RemoveListener("TestAutoRun");
-            testStageStartEvent.RemoveListener("TestAutoRun");
-            testLevelWinEvent.RemoveListener("TestAutoRun");
-            testLevelLoseEvent.RemoveListener("TestAutoRun");
-            startNextStageEvent.RemoveListener("TestAutoRun");
+            EventDispatcher.RemoveListener(finishLoadingEvent);
             
-            Buddy.Clear();
+            EventDispatcher.RemoveListener(testClipStartEvent);
+            EventDispatcher.RemoveListener(testClipEndEvent);
+            EventDispatcher.RemoveListener(testStageStartEvent);
+            EventDispatcher.RemoveListener(testLevelWinEvent);
+            EventDispatcher.RemoveListener(testLevelLoseEvent);
+            EventDispatcher.RemoveListener(startNextStageEvent);
             
             WriteSound();
         }
@@ -159,7 +153,7 @@ namespace QuariRen.Stick
             }
             
             // Choose language
-            LanguageManager.ChooseLanguageAuto();
+            // (I2 Localization's own choice, I2.Loc.LocalizationManager.CurrentLanguage, is kept)
             
             // Check skip tutorial
             if (PlayerPrefs.HasKey("HasSkippedTutorial") && PlayerPrefs.GetInt("HasSkippedTutorial") == 1) {
@@ -190,7 +184,7 @@ namespace QuariRen.Stick
             // Enable sound effects
             PlayerPrefs.SetInt(PlayerPrefsKeys.SOUND_EFFECTS_STATE, 1);
             // Disable haptic 
-            Taptic.tapticOn = false;
+            SectionSettings.VibrateEnable = false;
             
             // Check level HACK
             string txtLevelId = PlayerPrefs.GetString(PlayerPrefsKeys.LEVEL_HACK, "0");
@@ -213,7 +207,7 @@ namespace QuariRen.Stick
                 levelController.LoadData();
                 
                 // Open the first lock level
-                chooseStagePopup.Open();
+                chooseStagePopup.Show();
             } else {
                 // Set current stage to the first stage
                 PlayerPrefs.SetInt(PlayerPrefsKeys.CURRENT_STAGE, 0);
@@ -518,9 +512,9 @@ namespace QuariRen.Stick
                         // The digit 7 is sent as the first boomerang item rather than as an
                         // action.
                         if (number == 7) {
-                            InputController.instance.OnBoomerangItemSelected(0);
+                            GameEvent.Gameplay.TriggerItemChosen(0);
                         } else {
-                            InputController.instance.OnActionSelected(number);
+                            GameEvent.Gameplay.TriggerItemChosen(number);
                         }
                         break;
                     }
@@ -552,7 +546,7 @@ namespace QuariRen.Stick
             WriteString();
             
             // On a loss, auto-play stops and the fail popup is opened instead.
-            failPopup.Open();
+            failPopup.Show();
         }
         
         // OTHERS

@@ -16,14 +16,19 @@ namespace QuariRen.Stick
 
         void Awake()
         {
+            fileName = "Level";
+            fileSuffix = ".png";
         }
 
         private void Start()
         {
         }
 
+        // The file is named after the current level (Level1.png for the first), so a new capture of the
+        // same level replaces the last.
         public void OnCaptureClick()
         {
+            Debug.Log("Screen captured: " + ScreenCaptureHelper.Capture(fileName + (levelManager.CurrentLevel.id + 1) + fileSuffix));
         }
     }
 }
