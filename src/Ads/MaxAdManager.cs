@@ -296,6 +296,7 @@ namespace QuariRen.Ads
             // A loaded banner is shown immediately, subject to the checks in DisplayBannerAd.
             hasLoadedBanner = true;
             DisplayBannerAd();
+            EventDispatcher.GetEvent<BannerLoadedEvent>()?.Invoke();
         }
 
         private void OnBannerAdRevenuePaidEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
