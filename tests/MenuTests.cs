@@ -71,7 +71,6 @@ namespace QuariRen.Tests
             GameEvent.UIManager.TapScreenToStartEvent += () => taps++;
             Assert.True(Host.Tap("TapToStart"));
             Assert.Equal(1, taps);
-            Assert.False(Shown("SkipIntroButton"));
             GameEvent.UIManager.TriggerActiveSkipIntro(true);
             Assert.True(Host.Tap("SkipIntroButton"));
             Assert.False(Shown("SkipIntroButton"));

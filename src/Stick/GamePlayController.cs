@@ -148,15 +148,12 @@ namespace QuariRen.Stick
 		}
 
 		/// <summary>
-		/// Plays the current stage again (the continue after a fail), or loads the current level when none is loaded.
+		/// Plays the current stage again (the continue after a fail); nothing while no level is loaded.
 		/// </summary>
 		public void OnLoadCurrentStage()
 		{
 			if (currentLevel == null)
-			{
-				SelectLevel(GameManager.instance.GetCurrentLevelId());
 				return;
-			}
 			gameStatus = GameStatus.Playing;
 			currentLevel.lstStageController[currentLevel.currentStage].OnStartStage();
 		}
