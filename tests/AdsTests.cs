@@ -74,7 +74,7 @@ namespace QuariRen.Tests
             ads.ShowInterstitialAd();
             Assert.Equal(1, shown); // another fullscreen ad is showing
 
-            PlayerPrefs.SetInt(PlayerPrefsKey.REMOVE_AD, 1);
+            GameEvent.IAP.TriggerPurchasedProduct(GameConstant.REMOVE_ADS_PRODUCT_ID); // ads removed
             ads.ShowAOAIfAvailable(AppOpenAdsMode.AppSwitch);
             Assert.Equal(1, shown);
         }
