@@ -26,10 +26,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float deltaTime => Host.FrameTime;
-        public static float unscaledDeltaTime => Host.FrameTime;
         public static float fixedDeltaTime = Host.FrameTime;
-        public static float realtimeSinceStartup => time;
-        public static float timeScale = 1;
     }
 
     public static class Screen
@@ -87,8 +84,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
@@ -203,9 +198,7 @@ namespace UnityEngine
             startedAt = Time.time;
         }
 
-        public void PlayOneShot(AudioClip oneShot) { }
         public void Stop() => playing = false;
-        public void Pause() => playing = false;
     }
 
     public static class AudioListener
@@ -234,7 +227,6 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
         public T Call<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
         public T GetStatic<T>(string fieldName) => throw new PlatformNotSupportedException(fieldName);
-        public T CallStatic<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
         public void Dispose() { }
     }
 

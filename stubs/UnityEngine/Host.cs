@@ -58,8 +58,6 @@ namespace UnityEngine
             }
         }
 
-        public static void RegisterAsset(string path, Object asset) => prefabs[path] = asset;
-
         public static void Run(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
@@ -145,7 +143,6 @@ namespace UnityEngine
         internal static void ScheduleInvoke(MonoBehaviour target, string method, float at) => invokes.Add((target, method, at));
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour target, string method) => invokes.Any(i => i.target == target && i.method == method);
 
         public static GameObject Find(string name) => AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 

@@ -46,8 +46,6 @@ namespace UnityEngine
             Host.ScheduleDestroy(obj, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
-
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
@@ -197,9 +195,6 @@ namespace UnityEngine
             return r.handle;
         }
 
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Lifecycle.Find(GetType(), methodName).Invoke(this, null));
-
         public void StopCoroutine(IEnumerator routine) => routines.RemoveAll(r => r.Stop(routine));
         public void StopCoroutine(Coroutine routine) => routines.RemoveAll(r => r.Stop(routine));
 
@@ -212,7 +207,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Host.ScheduleInvoke(this, methodName, Time.time + time);
         public void CancelInvoke() => Host.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
     }
 
     public class ScriptableObject : Object
@@ -234,8 +228,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -249,13 +241,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
 
     // A running coroutine: a stack of nested enumerators and what the top one waits for.

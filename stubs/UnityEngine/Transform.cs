@@ -41,13 +41,6 @@ namespace UnityEngine
             set => localEulerAngles = value.eulerAngles;
         }
 
-        public Quaternion localRotation
-        {
-            get => rotation;
-            set => rotation = value;
-        }
-
-        public Vector3 lossyScale => localScale;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -94,7 +87,6 @@ namespace UnityEngine
             parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
         }
 
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public Transform Find(string path)
@@ -108,11 +100,8 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform other) => this == other || (parentValue != null && parentValue.IsChildOf(other));
 
         public void Rotate(float x, float y, float z) => localEulerAngles += new Vector3(x, y, z);
-        public void Rotate(Vector3 euler) => localEulerAngles += euler;
-        public void Translate(Vector3 delta) => localPosition += delta;
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
@@ -126,7 +115,5 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 }

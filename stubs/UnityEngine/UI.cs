@@ -63,7 +63,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
         public void SetAllDirty() { }
     }
@@ -73,8 +72,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
-        public void SetNativeSize() { }
     }
 
     public class Text : MaskableGraphic
@@ -134,10 +131,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class CanvasScaler : UIBehaviour
-    {
-        public float matchWidthOrHeight;
-    }
+    public class CanvasScaler : UIBehaviour { }
 }
 
 namespace UnityEngine
