@@ -27,6 +27,8 @@ namespace QuariRen.Stick
 		[HideInInspector]
 		public LevelController currentLevel;
 
+		private FullscreenAdsShownEvent adsShownEvent;
+
 		private FullscreenAdsHiddenEvent adsHiddenEvent;
 
 		private GameStatus gameStatus;
@@ -46,6 +48,8 @@ namespace QuariRen.Stick
 		private void OnEnable()
 		{
 			instance = this;
+			adsShownEvent = OnFullscreenAdsShown;
+			EventDispatcher.AddListener(adsShownEvent);
 			adsHiddenEvent = OnFullscreenAdsHidden;
 			EventDispatcher.AddListener(adsHiddenEvent);
 			GameEvent.Gameplay.PlayerContinueEvent += OnPlayerContinue;
@@ -55,6 +59,7 @@ namespace QuariRen.Stick
 
 		private void OnDisable()
 		{
+			EventDispatcher.RemoveListener(adsShownEvent);
 			EventDispatcher.RemoveListener(adsHiddenEvent);
 			GameEvent.Gameplay.PlayerContinueEvent -= OnPlayerContinue;
 			GameEvent.Gameplay.LevelWinEvent -= OnWin;
@@ -213,12 +218,15 @@ namespace QuariRen.Stick
 			currentLevel.lstStageController[currentLevel.currentStage].OnStartStage();
 		}
 
-		// Characters pause while the ad shows and resume when it is hidden.
 		public void ShowInterstitialAd()
 		{
+			AdManagerFactory.GetAdManager().ShowInterstitialAd();
+		}
+
+		// Characters pause while any fullscreen ad shows and resume when it is hidden.
+		private void OnFullscreenAdsShown()
+		{
 			EventDispatcher.GetEvent<StopAnimationEvent>()?.Invoke();
-			if (!AdManagerFactory.GetAdManager().ShowInterstitialAd())
-				EventDispatcher.GetEvent<StartAnimationEvent>()?.Invoke();
 		}
 
 		private void OnFullscreenAdsHidden()
