@@ -1,4 +1,6 @@
 using System;
+using QuariRen.Save;
+using UnityEngine;
 
 namespace QuariRen.Ads
 {
@@ -80,6 +82,14 @@ namespace QuariRen.Ads
 		public abstract void LoadAppOpenAd();
 
 		public abstract void ShowAOAIfAvailable(QuariRen.Stick.AppOpenAdsMode mode);
+
+		/// <summary>
+		/// The player has removed the ads (the one "RemoveAd" pref).
+		/// </summary>
+		public bool IsPremium()
+		{
+			return PlayerPrefs.GetInt(PlayerPrefsKey.REMOVE_AD, 0) == 1;
+		}
 
 		/// <summary>
 		/// Each hook raises its event; a provider calls the hook when its SDK reports the change.

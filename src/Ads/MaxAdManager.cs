@@ -527,11 +527,6 @@ namespace QuariRen.Ads
             EventDispatcher.GetEvent<FullscreenAdsHiddenEvent>()?.Invoke();
         }
 
-        private bool IsPremium()
-        {
-            return PlayerPrefs.GetInt(PlayerPrefsKey.REMOVE_AD, 0) == 1;
-        }
-
         private bool IsRemoteConfigKeyForAOAEnabled()
         {
             return GameManager.instance.GetAppOpenCount() >= RemoteConfigsManager.Instance.GetAppOpenAdStart();

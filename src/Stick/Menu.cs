@@ -7,7 +7,6 @@ using Google.Play.Review;
 using Firebase.Analytics;
 using QuariRen.Ads;
 using QuariRen.Config;
-using QuariRen.Save;
 
 namespace QuariRen.Stick
 {
@@ -156,7 +155,7 @@ namespace QuariRen.Stick
 
 		private bool ShouldShowBanner()
 		{
-			if (PlayerPrefs.GetInt(PlayerPrefsKey.REMOVE_AD, 0) == 1)
+			if (AdManagerFactory.GetAdManager().IsPremium())
 				return false;
 			if (GameManager.instance.GetCurrentLevelId() + 1 <= 3)
 				return false;
