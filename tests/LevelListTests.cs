@@ -67,33 +67,35 @@ namespace QuariRen.Tests
             Host.Run(0.2f);
             Assert.Equal(0, GameManager.instance.GetCurrentLevelId());
             Assert.False(list.gameObject.activeSelf);
-
-            // The episode list opens on the highest unlocked level and works the same.
-            Popup episodes = Show<LevelPopup>("LevelPopup");
-            Assert.Equal(1, GameManager.instance.GetCurrentLevelId());
-            Host.Tap("EpisodeLevel3");
-            Assert.Equal(1, GameManager.instance.GetCurrentLevelId());
-            Assert.True(episodes.gameObject.activeSelf);
-            Host.Tap("EpisodeLevel1");
-            Assert.Equal(0, GameManager.instance.GetCurrentLevelId());
-            Assert.False(episodes.gameObject.activeSelf);
         }
 
+        // After the loading, the menu's level button opens the episode list at the current level's
+        // episode; episodes hold ten levels and the last keeps the rest.
         [Fact]
-        public void EpisodesHoldTenLevelsAndTheLastKeepsTheRest()
+        public void TheMenusLevelButtonOpensTheEpisodeListWhereAnUnlockedLevelLoads()
         {
             Launch(21, 25);
-            Show<LevelPopup>("LevelPopup");
+            Host.Run(GameManager.instance.GetLoadingTime() + 1.5f);
+            Assert.False(Host.Tap("LevelButton"));
+            Assert.True(Host.Tap("HomeButton"));
+            Host.Run(0.5f);
+            Assert.True(Host.Tap("LevelButton"));
             Assert.Equal("Episode 3", Host.Find("EpisodeTitle").GetComponent<Text>().text);
             Assert.Equal(new[] { "Playing 22", "Lock 25" }, new[] { "EpisodeLevel22", "EpisodeLevel25" }.Select(Shows));
             Assert.Null(Host.Find("EpisodeLevel20"));
             Assert.Equal(25, canvas.GetComponentsInChildren<ItemLevel>(true).Length);
+            Host.Tap("EpisodeLevel25");
+            Assert.Equal(21, GameManager.instance.GetCurrentLevelId());
             Host.Tap("EpisodeNext");
             Assert.Equal("Episode 3", Host.Find("EpisodeTitle").GetComponent<Text>().text);
             Host.Tap("EpisodePrevious");
             Assert.Equal("Episode 2", Host.Find("EpisodeTitle").GetComponent<Text>().text);
             Assert.Equal("Done 20", Shows("EpisodeLevel20"));
             Assert.Null(Host.Find("EpisodeLevel22"));
+            Host.Tap("EpisodePrevious");
+            Host.Tap("EpisodeLevel1");
+            Assert.Null(Host.Find("LevelPopup"));
+            Assert.Equal(0, GamePlayController.instance.currentLevel.LevelId);
         }
     }
 }

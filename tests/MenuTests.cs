@@ -37,19 +37,16 @@ namespace QuariRen.Tests
         }
 
         [Fact]
-        public void MenuButtonsOpenSettingsAndTheLevelListWhichTheIdleWinAlsoOpens()
+        public void TheSettingButtonOpensSettingsAndTheIdleWinOpensTheLevelList()
         {
             Scene.Build();
             Host.Run(0.5f);
             Assert.True(Host.Tap("SettingButton"));
             Assert.True(Shown("SettingPopup"));
-            Assert.True(Host.Tap("LevelButton"));
-            Assert.True(Shown("UILevelsPopup") && Shown("LevelItem1"));
-            Host.Tap("LevelsClose");
             Host.Run(GameManager.instance.GetLoadingTime() + 1);
             Assert.False(Shown("UILevelsPopup"));
             GameEvent.Popups.TriggerOpenLevelList();
-            Assert.True(Shown("UILevelsPopup"));
+            Assert.True(Shown("UILevelsPopup") && Shown("LevelItem1"));
         }
 
         [Fact]

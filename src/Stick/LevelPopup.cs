@@ -34,6 +34,14 @@ namespace QuariRen.Stick {
 		private int startIndexEpisode;
 		private Sequence sequence;
 		private Sequence sequenceTextDes;
+		public static int PopupEpIndex;
+		public static int PopupLvIndex;
+
+		// Opens the popup, active or not, at the given episode.
+		public static void ShowByEp(int ep) {
+			PopupEpIndex = ep;
+			FindObjectOfType<LevelPopup>(true).Show();
+		}
 
 		public override void OnOpen() {
 			// Stop tweens left running from an earlier opening so they cannot move the covers or
@@ -52,10 +60,10 @@ namespace QuariRen.Stick {
 					item.UpdateDisplay(item.levelData);
 
 			int level = GameManager.instance.GetCurrentLevelId();
-			// Episodes hold ten levels each, so levels 0 to 9 open episode 0 and level 23 opens
-			// episode 2.
+			// Episodes hold ten levels each, so levels 0 to 9 are in episode 0 and level 23 is in
+			// episode 2. The popup opens at the episode given to ShowByEp.
 			startIndexEpisode = (int)(level / 10);
-			scrollSnap.Init(startIndexEpisode);
+			scrollSnap.Init(PopupEpIndex);
 		}
 
 		public override void OnClose() {

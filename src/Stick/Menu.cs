@@ -270,7 +270,10 @@ namespace QuariRen.Stick
 			if (UIGamePlay.activeInHierarchy)
 				return;
 
-			levelPopup.Show();
+			LevelPopup.PopupEpIndex = GameManager.instance.GetCurrentLevelId() / GameConfigManager.Instance.GameConfig.levelPerChapter;
+			LevelPopup.PopupLvIndex = GameManager.instance.GetCurrentLevelId();
+
+			LevelPopup.ShowByEp(LevelPopup.PopupEpIndex);
 		}
 
 		public void OnSettingButtonClick()
@@ -380,6 +383,7 @@ namespace QuariRen.Stick
 			ContentBuildStage.SetActive(true);
 
 			isInMainMenu = true;
+			UIGamePlay.SetActive(false);
 		}
 
 		private void ShowAnimMenu()

@@ -67,8 +67,8 @@ namespace UnityEngine
             return (T)(Object)clone.components[index];
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Host.AllObjects().SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => ((Component)(Object)c).gameObject.activeInHierarchy);
+        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object =>
+            Host.AllObjects().SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => includeInactive || ((Component)(Object)c).gameObject.activeInHierarchy);
     }
 
     public class GameObject : Object
