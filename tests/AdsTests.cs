@@ -14,10 +14,9 @@ namespace QuariRen.Tests
 {
     public class AdsTests : GameTest
     {
-        AAdManager Launch(AppOpenAdsMode mode = AppOpenAdsMode.Both)
+        AAdManager Launch()
         {
             Scene.Build();
-            GameManager.instance.Set("appOpenAdsMode", mode);
             Host.Run(0.5f);
             return AdManagerFactory.GetAdManager();
         }
@@ -54,18 +53,21 @@ namespace QuariRen.Tests
         [Fact]
         public void AppOpenAdsFollowTheirRules()
         {
-            AAdManager ads = Launch(AppOpenAdsMode.AppSwitch);
+            AAdManager ads = Launch();
             int shown = 0;
             MaxSdkCallbacks.AppOpen.OnAdDisplayedEvent += (unit, info) => shown++;
 
-            ads.ShowAOAIfAvailable(AppOpenAdsMode.AppSwitch);
+            Host.ApplicationPause(false);
             Assert.Equal(0, shown); // remote config starts app-open ads from the second open
             GameManager.instance.userData.app_open_count = 2;
             ads.ShowAOAIfAvailable(AppOpenAdsMode.AppSwitch);
             Assert.Equal(0, shown); // the first open is skipped
-            GameManager.instance.SetFirstOpen(false);
-            ads.ShowAOAIfAvailable(AppOpenAdsMode.CoolStarts);
-            Assert.Equal(0, shown); // a mode that is switched off
+
+            Restart(); // the second launch
+            ads = Launch();
+            MaxSdkCallbacks.AppOpen.OnAdDisplayedEvent += (unit, info) => shown++;
+            ads.ShowAOAIfAvailable(AppOpenAdsMode.FirstTime);
+            Assert.Equal(0, shown); // a mode that the scene's Both leaves off
             Host.ApplicationPause(false);
             Assert.Equal(1, shown);
 
@@ -83,7 +85,7 @@ namespace QuariRen.Tests
         public void RevenueLogsTheAnalyticsEventOnceTheDaysTotalReachesTheThreshold()
         {
             MaxSdk.StandInRevenue = 0.006;
-            AAdManager ads = Launch(AppOpenAdsMode.None);
+            AAdManager ads = Launch();
             Assert.Empty(FirebaseAnalytics.Logged); // the banner's 0.006 is below the threshold
             ads.ShowInterstitialAd();
             Assert.Equal("ad_impression ad_revenue_1=0.012", Assert.Single(FirebaseAnalytics.Logged));

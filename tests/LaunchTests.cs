@@ -18,6 +18,7 @@ namespace QuariRen.Tests
             Scene.Build();
             Host.Run(0.1f);
             Assert.Equal(2, GameManager.instance.GetAppOpenCount());
+            Assert.False(GameManager.instance.IsFirstOpen());
         }
 
         [Fact]

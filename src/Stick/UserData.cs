@@ -31,6 +31,8 @@ namespace QuariRen.Stick
 
         public int fail_count_on_current_level;
         public int app_open_count;
+        // Not saved, so only the launch with no saved data is the first open.
+        [NonSerialized]
         public bool first_open;
         public int unlocked_level;
         public double playAdTimestamp;
