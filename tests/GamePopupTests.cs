@@ -15,14 +15,14 @@ namespace QuariRen.Tests
     {
         List<SkeletonAnimation> characters;
 
-        // The scene with the first level loaded, at its first stage.
+        // The scene's game screen with the first level loaded, at its first stage.
         T Launch<T>() where T : Component
         {
             GameObject canvas = Scene.Build();
             Host.Run(0.5f);
             GameManager.instance.SetWatchedStoryIntroOfLevel(0);
-            GamePlayController.instance.SelectLevel(0);
-            Host.Run(0.1f);
+            GameEvent.UIManager.TriggerShowGame();
+            Host.Run(0.3f);
             characters = GamePlayController.instance.currentLevel.GetComponentInChildren<JoyCharacterController>().lstAnimation;
             return canvas.GetComponentInChildren<T>(true);
         }

@@ -70,7 +70,7 @@ namespace QuariRen.Tests
         }
 
         // After the loading, the menu's level button opens the episode list at the current level's
-        // episode; episodes hold ten levels and the last keeps the rest.
+        // episode; episodes hold ten levels and the last keeps the rest. A pick plays the level.
         [Fact]
         public void TheMenusLevelButtonOpensTheEpisodeListWhereAnUnlockedLevelLoads()
         {
@@ -94,7 +94,8 @@ namespace QuariRen.Tests
             Assert.Null(Host.Find("EpisodeLevel22"));
             Host.Tap("EpisodePrevious");
             Host.Tap("EpisodeLevel1");
-            Assert.Null(Host.Find("LevelPopup"));
+            Host.Run(0.5f);
+            Assert.True(Host.Find("LevelPopup") == null && Host.Find("UIMenu") == null && Host.Find("UIGamePlay") != null);
             Assert.Equal(0, GamePlayController.instance.currentLevel.LevelId);
         }
     }

@@ -69,6 +69,26 @@ namespace QuariRen.Tests
             RunUntil(() => GamePlayController.instance.currentLevel.currentStage == 1);
         }
 
+        // The menu puts an open choice away with the game; the removed level's stage closes it,
+        // so only the new level's choice takes the pick.
+        [Fact]
+        public void HomeAndPlayDuringAChoiceLeaveOnlyTheNewLevelsChoice()
+        {
+            PlayToTheFirstChoice();
+            Assert.True(Host.Tap("HomeButton"));
+            Host.Run(1);
+            Assert.False(Shown("ChooseStagePopup"));
+            Assert.True(Host.Tap("PlayButton"));
+            Host.Run(1);
+            Assert.False(Shown("ChooseStagePopup"));
+            RunUntil(() => Shown("ChooseStagePopup"));
+            int passes = 0;
+            EventDispatcher.AddListener<TestClipStartEvent>((id, type) => passes += type == ClipType.Pass ? 1 : 0);
+            Pick(0);
+            Assert.Equal(1, passes);
+            RunUntil(() => GamePlayController.instance.currentLevel.currentStage == 1);
+        }
+
         [Fact]
         public void ARewardedItemPlaysOnlyAfterItsAdAndWithoutOneTheNoAdsNoticeShows()
         {

@@ -95,7 +95,7 @@ namespace QuariRen.Stick
       LevelManager.Instance.UpdateCurrentLevel(levelData.id);
       popup.OnSelectLevelInLevelPopup();
       popup.Hide();
-      GamePlayController.instance.ReloadCurrentLevel();
+      GameEvent.UIManager.TriggerShowGame();
     }
   }
 }

@@ -80,6 +80,13 @@ namespace QuariRen.Stick
             Menu.instance.selectStagePopup.Hide();
         }
 
+        // The level's removal disables its stages: an open choice closes with its stage.
+        private void OnDisable()
+        {
+            if (isChoosing)
+                CloseChoice();
+        }
+
         public void StartIntroClip()
         {
             stageIntroClip.OnPlayClip();
