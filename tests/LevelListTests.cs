@@ -37,6 +37,8 @@ namespace QuariRen.Tests
         {
             Launch(1);
             Popup list = Show<UILevelsPopup>("UILevelsPopup");
+            Host.Run(0.5f);
+            Assert.Equal(0.7f, Host.Find("LevelsScroll").GetComponent<ScrollRect>().verticalNormalizedPosition, 3);
             Assert.Equal(new[] { "Done Level 1", "InProgress Level 2", "Locked" }, new[] { "LevelItem1", "LevelItem2", "LevelItem3" }.Select(Shows));
             list.Hide();
             Popup episodes = Show<LevelPopup>("LevelPopup");

@@ -23,6 +23,7 @@ namespace QuariRen.Tests
             GameConfig config = GameConfigManager.Instance.GameConfig;
             Assert.Equal(3, config.levelCount);
             Assert.Equal(10, config.levelPerChapter);
+            Assert.Equal(1, GameManager.instance.GetStageIndex(2, 1));
         }
     }
 }

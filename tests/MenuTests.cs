@@ -27,13 +27,17 @@ namespace QuariRen.Tests
             Host.Run(GameManager.instance.GetLoadingTime() + 0.5f);
             Assert.True(Shown("UIGamePlay") && Shown("TapToStart"));
             Assert.False(Shown("UIMenu") || Shown("UILoading"));
+            Transform content = Host.Find("Menu").transform.Find("UIMenu/ContentBuildStage");
+            float y = content.position.y;
 
             GameEvent.UIManager.TriggerShowMenu();
             Host.Run(0.2f);
             Assert.Equal("Level 1-1", Host.Find("LevelText").GetComponent<Text>().text);
+            Assert.Equal(y - 0.5f, content.position.y, 3);
             GameEvent.UIManager.TriggerShowGame();
             Host.Run(0.3f);
             Assert.False(Shown("UIMenu"));
+            Assert.Equal(y, content.position.y, 3);
         }
 
         [Fact]

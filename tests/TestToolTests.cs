@@ -52,6 +52,18 @@ namespace QuariRen.Tests
         }
 
         [Fact]
+        public void TheRepeatModeLoadsItsLevelWhenTheLoadingEnds()
+        {
+            bool loaded = false;
+            EventDispatcher.AddListener<FinishLoadingEvent>(() => loaded = true);
+            Scene.Build(true);
+            TestAutoRun.instance.hasRepeatLevelOrStage = true;
+            TestAutoRun.instance.Set("repeatLevelId", 2);
+            RunUntil(() => loaded, 30);
+            Assert.Equal(1, GamePlayController.instance.currentLevel.LevelId);
+        }
+
+        [Fact]
         public void TheCaptureButtonSavesTheScreenNamedAfterTheCurrentLevel()
         {
             Scene.Build(true);

@@ -190,9 +190,10 @@ namespace QuariRen.Stick
       return LevelManager.Instance.CurrentLevel.id;
     }
 
+    // The index of the stage with this id among the stages of the level's prefab, as the level lists them; -1 when it has none.
     public int GetStageIndex(int levelId, int stageId)
     {
-      return GetCurrentLevelId();
+      return Array.FindIndex(Resources.Load<GameObject>(ObjTag.LevelPath + (levelId + 1)).GetComponentsInChildren<StageController>(true), stage => stage.id == stageId);
     }
 
     public void RequestInAppReview(Action onCompleted = null)

@@ -294,8 +294,8 @@ namespace QuariRen.Stick
 
 		/// <summary>
 		/// Moves on: a won level goes on to the next, as the win popup's Next button does once the win is shown;
-		/// a stage waiting for its pick is passed over to the next stage, or the win. While a clip plays the
-		/// level goes on by itself.
+		/// a stage waiting for its pick is passed over to the next stage, or the win. While a clip plays, or
+		/// before a level is loaded, nothing happens.
 		/// </summary>
 		public void NextStage()
 		{
@@ -304,7 +304,7 @@ namespace QuariRen.Stick
 				DOVirtual.DelayedCall(1f, Menu.instance.ReloadCurrentLevel);
 				return;
 			}
-			if (gameStatus != GameStatus.Playing || currentLevel.lstStageController[currentLevel.currentStage].IsPlayingAnim())
+			if (currentLevel == null || gameStatus != GameStatus.Playing || currentLevel.lstStageController[currentLevel.currentStage].IsPlayingAnim())
 				return;
 			currentLevel.lstStageController[currentLevel.currentStage].CloseChoice();
 			if (currentLevel.currentStage + 1 < currentLevel.lstStageController.Count)

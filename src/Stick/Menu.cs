@@ -424,6 +424,9 @@ namespace QuariRen.Stick
 			DOVirtual.DelayedCall(0.2f, () =>
 			{
 				UIMenu.SetActive(false);
+				// The stage content that the menu moved down goes back to its place.
+				if (isInMainMenu)
+					LoadChooseStagePosY();
 
 				GamePlayController.instance.SelectLevel(GameManager.instance.GetCurrentLevelId());
 

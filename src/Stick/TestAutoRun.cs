@@ -128,7 +128,7 @@ namespace QuariRen.Stick
 
         public void OnNextStageButtonClick() {
             // Ignored while a stage animation is playing, so a skip cannot cut into it.
-            if (stageController.IsPlayingAnim()) {
+            if (stageController != null && stageController.IsPlayingAnim()) {
                 return;
             }
             
@@ -285,6 +285,7 @@ namespace QuariRen.Stick
         }
         
         private IEnumerator DoPlayingRepeatLevel(int levelId) {
+            int lastLevelId = currentLevelId;
             strLevel = "Current level: " + levelId;
             strSound = "";
             WriteString();
@@ -321,8 +322,8 @@ namespace QuariRen.Stick
             strWrite = "\n" + "Loading Level " + levelId;
             WriteString();
             
-            // currentLevelId was just set to levelId, so this branch always calls NextStage.
-            if (levelId == currentLevelId) {
+            // The level the tool played last moves on to its next stage; another one is loaded.
+            if (levelId == lastLevelId) {
                 levelController.NextStage();
             } else {
                 levelController.LoadLevel(levelId);

@@ -60,7 +60,7 @@ namespace QuariRen.Stick
         {
             float toHeight = (scrollRect.normalizedPosition.y - 0.2f) * (scrollRect.content.sizeDelta.y - 900) + 900;
             float currentHeight = (scrollRect.normalizedPosition.y - 0.5f) * (scrollRect.content.sizeDelta.y - 900) + 900;
-            scrollRect.DOVerticalNormalizedPos(0.7f, 0.5f, true);
+            scrollRect.DOVerticalNormalizedPos(0.7f, 0.5f);
         }
 
         public override void OnClose()

@@ -192,7 +192,7 @@ namespace QuariRen.Stick
                 else
                 {
                     fireWork.SetActive(true);
-                    DOVirtual.DelayedCall(1.15f, () =>
+                    tweener = DOVirtual.DelayedCall(1.15f, () =>
                     {
                         btnNextGO.SetActive(true);
                         // Replaces the stored tweener; if the player does nothing for
